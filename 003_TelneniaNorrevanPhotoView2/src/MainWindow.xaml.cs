@@ -421,7 +421,7 @@ namespace Telnenia.Norrevan.PhotoView2
             }
         }
 
-        public void ShowLoading(bool show, string message, string submessage)
+        public void ShowLoading(bool show, string message = "", string submessage = "")
         {
             txtMessage.Text = message;
             txtSubMessage.Text = submessage;

@@ -118,7 +118,7 @@ namespace Telnenia.Norrevan.Sync.Lib.Entities
       SyncStatus status = new SyncStatus();
 
       // The state comes only from IsSynchronizing.
-      status.CurrentStatus = this.IsSynchronizing ? CurrentSyncStatus.Synchronizing : CurrentSyncStatus.WaitingForSync;
+      status.CurrentStatus = this.IsSynchronizing ? CurrentSyncStatus.Running : CurrentSyncStatus.Inactive;
 
       status.Details = "";
       // The total counts every client in the list, so ClientsSynchronized can stay below it when

@@ -683,7 +683,7 @@ namespace Telnenia.Norrevan.Sync.Lib
 			url += "&rotate=0";
 			url += "&client=" + _activeSession.Client.Id;
 
-			byte[] imageContent = File.ReadAllBytes(filepath);
+			byte[] imageContent = System.IO.File.ReadAllBytes(filepath);
 
 			var multiContent = new MultipartFormDataContent();
 

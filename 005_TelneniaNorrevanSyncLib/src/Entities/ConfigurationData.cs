@@ -93,7 +93,7 @@ namespace Telnenia.Norrevan.Sync.Lib.Entities
         {
             SyncStatus status = new SyncStatus();
 
-            status.CurrentStatus = this.IsSynchronizing ? CurrentSyncStatus.Processing : CurrentSyncStatus.Idle;
+            status.CurrentStatus = this.IsSynchronizing ? CurrentSyncStatus.Running : CurrentSyncStatus.Inactive;
 
             status.Details = "";
 

@@ -1124,7 +1124,7 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
                     sb.Append("POLYGON((");
                     for (int c = 0; c < ccount; c++)
                     {
-                        List<Double> coord = cellgeom.coordinates[c];
+                        List<string> coord = cellgeom.coordinates[c];
                         int ccoord = coord.Count;
                         for (int i = 0; i < ccoord; i += 2)
                         {
@@ -1150,7 +1150,7 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
                     sb.Append("LINESTRING(");
                     for (int c = 0; c < ccount; c ++)
                     {
-                        List<Double> coord = cellgeom.coordinates[c];
+                        List<string> coord = cellgeom.coordinates[c];
                         int ccoord = coord.Count;
                         for (int i = 0; i < ccoord; i += 2)
                         {

@@ -1,0 +1,6 @@
+namespace Telnenia.Norrevan.Api.Extension.GeometryModule
+{
+    public class Geometry
+    {
+    }
+}

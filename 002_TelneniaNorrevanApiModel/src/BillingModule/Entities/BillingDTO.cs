@@ -1,0 +1,6 @@
+namespace Telnenia.Norrevan.Api.Model.BillingModule.Entities
+{
+	public class BillingDTO
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace Telnenia.Norrevan.Api.Model.BookmarkModule.Entities
+{
+    public class BookmarkDTO
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Telnenia.Norrevan.Api.Model.FeatureModule.Entities
+{
+    public class FeatureTemplateFolder
+    {
+    }
+}

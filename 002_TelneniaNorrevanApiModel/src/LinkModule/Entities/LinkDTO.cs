@@ -1,0 +1,6 @@
+namespace Telnenia.Norrevan.Api.Model.LinkModule.Entities
+{
+    public class LinkDTO
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Telnenia.Norrevan.Api.Model.MapServiceModule.Entities
+{
+    public class MapServiceDTO
+    {
+    }
+}

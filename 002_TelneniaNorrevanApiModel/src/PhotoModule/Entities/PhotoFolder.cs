@@ -1,0 +1,6 @@
+namespace Telnenia.Norrevan.Api.Model.PhotoModule.Entities
+{
+    public class PhotoFolder
+    {
+    }
+}

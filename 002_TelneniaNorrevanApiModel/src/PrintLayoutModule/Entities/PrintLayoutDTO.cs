@@ -1,0 +1,6 @@
+namespace Telnenia.Norrevan.Api.Model.PrintLayoutModule.Entities
+{
+    public class PrintLayoutDTO
+    {
+    }
+}

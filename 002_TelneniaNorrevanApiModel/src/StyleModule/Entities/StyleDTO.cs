@@ -1,0 +1,6 @@
+namespace Telnenia.Norrevan.Api.Model.StyleModule.Entities
+{
+    public class StyleDTO
+    {
+    }
+}

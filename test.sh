@@ -1,0 +1,8 @@
+#!/bin/bash
+# Builds every part and runs the tests; each test project writes TestResults/results.trx.
+set -e
+cd "$(dirname "$0")"
+rm -rf tests/*/TestResults
+dotnet build TelneniaNorrevan.slnx
+bash db/setup.sh
+dotnet test TelneniaNorrevan.slnx --no-build --logger "trx;LogFileName=results.trx"
