@@ -28,6 +28,8 @@ namespace Telnenia.Norrevan.Api.Model.ToolsModule
             using (var message = new MailMessage(settings.From, email, subject, body))
             using (var client = new SmtpClient())
             {
+                client.DeliveryMethod = settings.DeliveryMethod;
+                client.PickupDirectoryLocation = settings.SpecifiedPickupDirectory.PickupDirectoryLocation;
                 client.Send(message);
             }
         }
