@@ -4,5 +4,6 @@ set -e
 cd "$(dirname "$0")"
 rm -rf tests/*/TestResults
 dotnet build TelneniaNorrevan.slnx
-bash db/setup.sh
+bash scripts/api-start.sh
+trap scripts/api-stop.sh EXIT
 dotnet test TelneniaNorrevan.slnx --no-build --logger "trx;LogFileName=results.trx"

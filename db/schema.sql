@@ -4,7 +4,7 @@ SET client_min_messages = warning;
 
 CREATE SCHEMA IF NOT EXISTS norrevan;
 
-CREATE SEQUENCE IF NOT EXISTS norrevan.clients_seq;
+CREATE SEQUENCE IF NOT EXISTS norrevan.clients_seq START 1000;
 CREATE TABLE IF NOT EXISTS norrevan.clients (
     id integer PRIMARY KEY DEFAULT nextval('norrevan.clients_seq'),
     clientname varchar(255),

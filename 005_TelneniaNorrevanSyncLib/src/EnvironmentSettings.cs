@@ -20,12 +20,12 @@ namespace Telnenia.Norrevan.Sync.Lib
     private const String API_SERVER_URL = "https://api.mapservice.example/v5";
 
     /// <summary>
-    /// Any value of ENVIRONMENT other than "prod" switches all three URLs to the sandbox and local
-    /// ones.
+    /// Any value other than "prod", of the calling program's appSetting "Environment" or else of
+    /// ENVIRONMENT, switches all three URLs to the sandbox and local ones.
     /// </summary>
     public static bool IsDevelopmentMode()
     {
-      return ENVIRONMENT != "prod";
+      return (System.Configuration.ConfigurationManager.AppSettings["Environment"] ?? ENVIRONMENT) != "prod";
     }
 
     public static String GetAppServerUrl()

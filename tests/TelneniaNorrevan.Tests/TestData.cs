@@ -33,6 +33,18 @@ namespace Telnenia.Norrevan.Tests
             }
         }
 
+        /// <summary>
+        /// Client 42, whose schema gcclient42 holds the client tables; created when missing.
+        /// </summary>
+        public static Client Client42()
+        {
+            Scalar("INSERT INTO norrevan.clients (id, clientname, plan, clientscheme, maps_max, expires) VALUES (42, 'Cliente 42', 'trial', 'gcclient42', 1000, now() + interval '1 year') ON CONFLICT (id) DO NOTHING");
+            using (new RequestContext())
+            {
+                return new SystemRepository().Get<Client>(42);
+            }
+        }
+
         public static User CreateUser(Client client, string role = "user", string email = null)
         {
             using (new RequestContext())

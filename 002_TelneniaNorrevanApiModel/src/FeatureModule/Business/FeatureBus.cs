@@ -1,4 +1,5 @@
-using System;
+using AutoMapper;
+using Telnenia.Norrevan.Api.Model.DataModule;
 using Telnenia.Norrevan.Api.Model.FeatureModule.Entities;
 
 namespace Telnenia.Norrevan.Api.Model.FeatureModule.Business
@@ -12,9 +13,13 @@ namespace Telnenia.Norrevan.Api.Model.FeatureModule.Business
             _clientId = clientId;
         }
 
+        /// <summary>
+        /// The feature with its columns, null when the client has no such feature.
+        /// </summary>
         public FeatureDTO Get(int featureId)
         {
-            throw new NotImplementedException();
+            Feature feature = new ClientRepository(_clientId).Get<Feature>(featureId);
+            return feature == null ? null : Mapper.Map<Feature, FeatureDTO>(feature);
         }
     }
 }

@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using AutoMapper;
+using Telnenia.Norrevan.Api.Model.DataModule;
 using Telnenia.Norrevan.Api.Model.LayerModule.Entities;
 
 namespace Telnenia.Norrevan.Api.Model.LayerModule.Business
@@ -13,19 +16,43 @@ namespace Telnenia.Norrevan.Api.Model.LayerModule.Business
             _clientId = clientId;
         }
 
+        /// <summary>
+        /// The layer with its columns, null when the client has no such layer. fromMission reads
+        /// the same layer.
+        /// </summary>
         public LayerDTO Get(int layerId, bool fromMission)
         {
-            throw new NotImplementedException();
+            Layer layer = new ClientRepository(_clientId).Get<Layer>(layerId);
+            return layer == null ? null : Mapper.Map<Layer, LayerDTO>(layer);
         }
 
+        /// <summary>
+        /// The layers of one map, with their columns, in id order.
+        /// </summary>
         public IEnumerable<LayerDTO> List(int scenarioId)
         {
-            throw new NotImplementedException();
+            ClientRepository repository = new ClientRepository(_clientId);
+            IList<Layer> layers = repository.List<Layer>().Where(x => x.Scenario == scenarioId).OrderBy(x => x.Id).ToList();
+            return Mapper.Map<IList<Layer>, IList<LayerDTO>>(layers);
         }
 
+        /// <summary>
+        /// Gives the map toScenarioId a copy of each layer of fromScenarioId, with its columns.
+        /// </summary>
         public void CopyLayers(int fromScenarioId, int toScenarioId)
         {
-            throw new NotImplementedException();
+            ClientRepository repository = new ClientRepository(_clientId);
+            foreach (Layer layer in repository.List<Layer>().Where(x => x.Scenario == fromScenarioId).ToList())
+            {
+                Layer copy = new Layer { Scenario = toScenarioId, FeatureId = layer.FeatureId, Columns = new List<LayerColumn>() };
+                foreach (LayerColumn column in layer.Columns)
+                {
+                    LayerColumn columnCopy = new LayerColumn { Name = column.Name, DefaultValue = column.DefaultValue, Type = column.Type };
+                    repository.Save(columnCopy);
+                    copy.Columns.Add(columnCopy);
+                }
+                repository.Save(copy);
+            }
         }
     }
 }

@@ -1,0 +1,1 @@
+<%@ Application Inherits="Telnenia.Norrevan.Api.Global" Language="C#" %>
