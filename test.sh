@@ -4,6 +4,6 @@ set -e
 cd "$(dirname "$0")"
 rm -rf tests/*/TestResults
 dotnet build TelneniaNorrevan.slnx
-bash scripts/api-start.sh
 trap scripts/api-stop.sh EXIT
+bash scripts/api-start.sh
 dotnet test TelneniaNorrevan.slnx --no-build --logger "trx;LogFileName=results.trx"

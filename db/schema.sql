@@ -70,5 +70,184 @@ CREATE TABLE IF NOT EXISTS norrevan.resetpasswordrequests (
     expired boolean NOT NULL DEFAULT false
 );
 
+CREATE SEQUENCE IF NOT EXISTS norrevan.billing_seq;
+CREATE TABLE IF NOT EXISTS norrevan.billing (
+    id integer PRIMARY KEY DEFAULT nextval('norrevan.billing_seq'),
+    client integer REFERENCES norrevan.clients (id),
+    token varchar(255),
+    active boolean NOT NULL DEFAULT false,
+    billing_id varchar(255),
+    status varchar(255),
+    plan varchar(50),
+    users integer NOT NULL DEFAULT 0,
+    features integer NOT NULL DEFAULT 0,
+    scenarios integer NOT NULL DEFAULT 0,
+    storage bigint NOT NULL DEFAULT 0,
+    accepted boolean NOT NULL DEFAULT false,
+    created timestamp,
+    billing_period varchar(50),
+    billing_frequency integer NOT NULL DEFAULT 0,
+    billing_value double precision NOT NULL DEFAULT 0,
+    billing_description varchar(255),
+    billing_start_date timestamp,
+    next_billing_date timestamp,
+    debt_amount double precision NOT NULL DEFAULT 0,
+    debt_billing_date timestamp,
+    debt_billing_fails integer NOT NULL DEFAULT 0
+);
+
+CREATE SEQUENCE IF NOT EXISTS norrevan.payments_seq;
+CREATE TABLE IF NOT EXISTS norrevan.payments (
+    id integer PRIMARY KEY DEFAULT nextval('norrevan.payments_seq'),
+    client integer REFERENCES norrevan.clients (id),
+    billing_id varchar(255),
+    plan varchar(50),
+    value double precision NOT NULL DEFAULT 0,
+    create_date timestamp,
+    start_date timestamp,
+    expire_date timestamp
+);
+
+CREATE TABLE IF NOT EXISTS norrevan.jobconfig (
+    key varchar(255) PRIMARY KEY,
+    value varchar(255)
+);
+INSERT INTO norrevan.jobconfig (key, value) VALUES ('BILLING_RUN_DATE', ''), ('BILLING_RUN_CLIENT', '')
+    ON CONFLICT (key) DO NOTHING;
+
+CREATE TABLE IF NOT EXISTS norrevan.jobqueue (
+    id serial PRIMARY KEY,
+    queuetype varchar(255),
+    request text,
+    client integer,
+    requester varchar(255),
+    complete boolean NOT NULL DEFAULT false,
+    success boolean,
+    response text,
+    startdate timestamp,
+    enddate timestamp
+);
+
+CREATE SEQUENCE IF NOT EXISTS norrevan.webmaps_seq;
+CREATE TABLE IF NOT EXISTS norrevan.webmaps (
+    id integer PRIMARY KEY DEFAULT nextval('norrevan.webmaps_seq'),
+    mapclient integer REFERENCES norrevan.clients (id),
+    mapid integer NOT NULL,
+    mapkey bigint NOT NULL
+);
+
+CREATE OR REPLACE FUNCTION norrevan.utmzone(geometry) RETURNS integer AS $$
+    SELECT CASE WHEN ST_Y($1) < 0 THEN 32700 ELSE 32600 END + ceil((ST_X($1) + 180) / 6)::integer
+$$ LANGUAGE sql IMMUTABLE STRICT;
+
 -- Client 42's schema, the client of SyncManager's list that the tests and the example use.
 CREATE SCHEMA IF NOT EXISTS gcclient42;
+
+CREATE TABLE IF NOT EXISTS gcclient42.maps (
+    id serial PRIMARY KEY,
+    mapname varchar(255),
+    mapdescription text,
+    mapgroups text,
+    layers text,
+    zoom integer NOT NULL DEFAULT 0,
+    lat varchar(50),
+    lng varchar(50),
+    mapbase integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE IF NOT EXISTS gcclient42.mappermissions (
+    id serial PRIMARY KEY,
+    userid integer NOT NULL,
+    mapid integer NOT NULL
+);
+
+CREATE TABLE IF NOT EXISTS gcclient42.layers (
+    id serial PRIMARY KEY,
+    mapid integer NOT NULL,
+    featureid integer NOT NULL
+);
+
+CREATE TABLE IF NOT EXISTS gcclient42.layercolumns (
+    id serial PRIMARY KEY,
+    layerid integer,
+    columnname varchar(255),
+    defaultvalue text,
+    columntype varchar(10)
+);
+
+CREATE TABLE IF NOT EXISTS gcclient42.mapservicelayers (
+    id serial PRIMARY KEY,
+    mapid integer NOT NULL
+);
+
+CREATE TABLE IF NOT EXISTS gcclient42.mapservicelayerfolders (
+    id serial PRIMARY KEY,
+    mapid integer NOT NULL
+);
+
+CREATE SEQUENCE IF NOT EXISTS gcclient42.features_seq START 100000;
+CREATE TABLE IF NOT EXISTS gcclient42.features (
+    id integer PRIMARY KEY DEFAULT nextval('gcclient42.features_seq'),
+    geomtype varchar(50),
+    tablescheme varchar(255),
+    tablename varchar(255),
+    tablesequence varchar(255),
+    rowsequence varchar(255)
+);
+
+CREATE TABLE IF NOT EXISTS gcclient42.featurecolumns (
+    id serial PRIMARY KEY,
+    featureid integer,
+    columnname varchar(255)
+);
+
+-- The rows of the features that name it; features.tablesequence numbers id, rowsequence featurerowid.
+CREATE SEQUENCE IF NOT EXISTS gcclient42.featurerows_id_seq;
+CREATE SEQUENCE IF NOT EXISTS gcclient42.featurerows_row_seq;
+CREATE TABLE IF NOT EXISTS gcclient42.featurerows (
+    id integer PRIMARY KEY,
+    featurerowid integer NOT NULL,
+    featureid integer NOT NULL,
+    epochstamp bigint,
+    deleted boolean NOT NULL DEFAULT false,
+    filecount integer NOT NULL DEFAULT 0,
+    photocount integer NOT NULL DEFAULT 0,
+    linkcount integer NOT NULL DEFAULT 0,
+    measure double precision,
+    the_geom geometry(Geometry, 4326),
+    textcol01 varchar(255),
+    textcol02 varchar(255),
+    datecol01 date,
+    numbercol01 double precision
+);
+
+-- SyncManager's point layer "Ambulante" of client 42: layer 1614 (the id the SyncLib sends as
+-- targetLayer) over point feature 1614, with the columns it sends (datecol01, textcol01).
+INSERT INTO gcclient42.features (id, geomtype, tablescheme, tablename, tablesequence, rowsequence)
+    VALUES (1614, 'POINT', 'gcclient42', 'featurerows', 'featurerows_id_seq', 'featurerows_row_seq')
+    ON CONFLICT (id) DO NOTHING;
+INSERT INTO gcclient42.featurecolumns (featureid, columnname)
+    SELECT 1614, c FROM unnest(ARRAY['featurerowid', 'datecol01', 'textcol01']) AS c
+    WHERE NOT EXISTS (SELECT 1 FROM gcclient42.featurecolumns WHERE featureid = 1614);
+INSERT INTO gcclient42.layers (id, mapid, featureid) VALUES (1614, 0, 1614) ON CONFLICT (id) DO NOTHING;
+DO $$ BEGIN
+    PERFORM setval(pg_get_serial_sequence('gcclient42.layers', 'id'), GREATEST(1614, (SELECT max(id) FROM gcclient42.layers)));
+END $$;
+INSERT INTO gcclient42.layercolumns (layerid, columnname, columntype)
+    SELECT 1614, c, t FROM (VALUES ('datecol01', 'D'), ('textcol01', 'S')) AS v (c, t)
+    WHERE NOT EXISTS (SELECT 1 FROM gcclient42.layercolumns WHERE layerid = 1614);
+
+CREATE TABLE IF NOT EXISTS gcclient42.photos (
+    id serial PRIMARY KEY,
+    filename varchar(255),
+    description text,
+    filepath varchar(255),
+    encodedname varchar(255),
+    filesize integer,
+    dateupload timestamp,
+    feature integer,
+    rowid integer,
+    parent integer,
+    epochstamp bigint,
+    deleted boolean NOT NULL DEFAULT false
+);

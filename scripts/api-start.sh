@@ -6,6 +6,7 @@ set -e
 cd "$(dirname "$0")/.."
 run=/tmp/norrevan-api
 mkdir -p $run
+scripts/api-stop.sh
 bash db/setup.sh
 dotnet build TelneniaNorrevanApi/TelneniaNorrevanApi.csproj -v q -nologo
 

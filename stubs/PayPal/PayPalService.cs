@@ -40,7 +40,10 @@ namespace PayPal.Stub
 
         public void AcceptAgreement(string token)
         {
-            lock (this) _agreements[token] = true;
+            lock (this)
+            {
+                _agreements[token] = true;
+            }
         }
 
         /// <summary>
@@ -58,7 +61,10 @@ namespace PayPal.Stub
 
         public void OweBalance(string profileId, double amount)
         {
-            lock (this) _profiles[profileId].Outstanding = amount;
+            lock (this)
+            {
+                _profiles[profileId].Outstanding = amount;
+            }
         }
 
         /// <summary>
@@ -66,7 +72,10 @@ namespace PayPal.Stub
         /// </summary>
         public int Bills(string profileId)
         {
-            lock (this) return _profiles[profileId].Bills;
+            lock (this)
+            {
+                return _profiles[profileId].Bills;
+            }
         }
 
         public void Dispose()
@@ -93,7 +102,10 @@ namespace PayPal.Stub
                     body = reader.ReadToEnd();
                 }
                 NameValueCollection answer;
-                lock (this) answer = Answer(HttpUtility.ParseQueryString(body));
+                lock (this)
+                {
+                    answer = Answer(HttpUtility.ParseQueryString(body));
+                }
                 answer["TIMESTAMP"] = Format(DateTime.UtcNow);
                 var text = new StringBuilder();
                 foreach (string name in answer.AllKeys)

@@ -1,10 +1,13 @@
 extern alias SyncLib;
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
 using Newtonsoft.Json.Linq;
+using Npgsql;
 using SyncLib::Telnenia.Norrevan.Sync.Lib;
 using Xunit;
 
@@ -66,6 +69,51 @@ namespace Telnenia.Norrevan.Tests
             var other = TestData.CreateUser(TestData.CreateClient());
             var refused = Assert.Throws<AggregateException>(() => SyncManager.VerifyAuthenticationParams(other.Login, TestData.Password).Result);
             Assert.Equal("Usuário não autorizado ao PhotoView!", refused.InnerException.Message);
+        }
+
+        private static int PhotoCount(int feature, int row)
+        {
+            return (int)TestData.Scalar("SELECT photocount FROM gcclient42.featurerows WHERE featureid = @f AND featurerowid = @r",
+                new NpgsqlParameter("f", feature), new NpgsqlParameter("r", row));
+        }
+
+        [Fact]
+        public void SyncManagerCreatesAPointOfItsLayer()
+        {
+            var user = TestData.CreateUser(TestData.Client42());
+            Assert.True(SyncManager.Authenticate(user.Login, TestData.Password).Result);
+
+            var ids = SyncManager.CreateNorrevanPoint("-46,63", "-23.55", "Ambulante", new List<object> { "14/12/2026", "vendedor" }, 42).Result;
+
+            Assert.Equal(1614, ids[0]);
+            Assert.Equal("POINT(-46.63 -23.55)|vendedor|2026-12-14", TestData.Scalar(
+                "SELECT ST_AsText(the_geom) || '|' || textcol01 || '|' || datecol01 FROM gcclient42.featurerows WHERE featureid = 1614 AND featurerowid = @r",
+                new NpgsqlParameter("r", ids[1])));
+            Assert.Equal(0, PhotoCount(ids[0], ids[1]));
+        }
+
+        [Fact]
+        public void SyncManagerUploadsAPhotoOfThePoint()
+        {
+            var user = TestData.CreateUser(TestData.Client42());
+            Assert.True(SyncManager.Authenticate(user.Login, TestData.Password).Result);
+            var ids = SyncManager.CreateNorrevanPoint("-46.64", "-23.56", "Ambulante", new List<object> { "15/12/2026", "banca" }, 42).Result;
+            var file = Path.GetTempFileName();
+            var bytes = Guid.NewGuid().ToByteArray();
+            File.WriteAllBytes(file, bytes);
+
+            Assert.Equal("OK", SyncManager.UploadPhoto(ids, file, "foto1").Result);
+
+            Assert.Equal(1, PhotoCount(ids[0], ids[1]));
+            var key = (string)TestData.Scalar("SELECT filepath FROM gcclient42.photos WHERE feature = @f AND rowid = @r AND filename = 'foto1.jpg'",
+                new NpgsqlParameter("f", ids[0]), new NpgsqlParameter("r", ids[1]));
+            using (new RequestContext())
+            {
+                var storage = new StorageTests.Storage();
+                Assert.Equal(bytes, storage.GetFile(key).ToArray());
+                storage.Delete(key);
+                Assert.ThrowsAny<Exception>(() => storage.GetFile(key));
+            }
         }
 
         [Fact]

@@ -85,7 +85,7 @@ namespace Telnenia.Norrevan.Api.Extension.AmazonModule
         /// Builds an environment prefix, e.g. userName "x" gives "dev/x/" in development and
         /// "prod/x/" otherwise.
         /// </summary>
-        private string GetStorageName(string userName)
+        protected string GetStorageName(string userName)
         {
             var environment = EnvironmentSettings.IsDevelopmentMode() ? "dev" : "prod";
             return environment + "/" + userName + "/";

@@ -230,6 +230,18 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
             return false;
         }
 
+        /// <summary>
+        /// Text is sent untyped, so PostgreSQL reads it as the column's type (a date such as
+        /// "31/12/2020" too), and null is sent as DBNull, which Npgsql 4 requires.
+        /// </summary>
+        static NpgsqlParameter AttributeParameter(String name, Object value)
+        {
+            NpgsqlParameter p = new NpgsqlParameter(name, value ?? DBNull.Value);
+            if (value is String)
+                p.NpgsqlDbType = NpgsqlTypes.NpgsqlDbType.Unknown;
+            return p;
+        }
+
         public static BasicMethodResponse CreateLayerGeom(ShortCellData geom, int layer, int client)
         {
             LayerBus lb = new LayerBus(client);
@@ -432,7 +444,7 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
                         default:
                             break;
                     }
-                    cmd.Parameters.Add(new NpgsqlParameter(geom.attributeNames[j].Replace("\"", ""), geom.attributeValues[j]));
+                    cmd.Parameters.Add(AttributeParameter(geom.attributeNames[j].Replace("\"", ""), geom.attributeValues[j]));
                 }
                 cmd.Parameters.Add(new NpgsqlParameter("the_geom", wkt_geom));
 
@@ -609,13 +621,13 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
                                 }
                                 break;
                         }
-                        cmd.Parameters.Add(new NpgsqlParameter(geom.attributeNames[j].Replace("\"", ""), geom.attributeValues[j]));
+                        cmd.Parameters.Add(AttributeParameter(geom.attributeNames[j].Replace("\"", ""), geom.attributeValues[j]));
                     }
                     if (!onlyAttributes)
                     {
                         cmd.Parameters.Add(new NpgsqlParameter("the_geom", wkt_geom));
                     }
-                    cmd.Parameters.Add(new NpgsqlParameter("featurerowid", geom.id));
+                    cmd.Parameters.Add(new NpgsqlParameter("featurerowid", Convert.ToInt32(geom.id)));
                     cmd.Parameters.Add(new NpgsqlParameter("featureid", author.Id));
 
                     c.Open();
@@ -808,10 +820,10 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
             {
                 c = new NpgsqlConnection(GetDatabaseString());
                 cmd = new NpgsqlCommand(sqlGetGeoms, c);
-                cmd.Parameters.Add(new NpgsqlParameter("area1", area1.ToString()));
-                cmd.Parameters.Add(new NpgsqlParameter("area2", area2.ToString()));
-                cmd.Parameters.Add(new NpgsqlParameter("feature1", author1.Id.ToString()));
-                cmd.Parameters.Add(new NpgsqlParameter("feature2", author2.Id.ToString()));
+                cmd.Parameters.Add(new NpgsqlParameter("area1", area1));
+                cmd.Parameters.Add(new NpgsqlParameter("area2", area2));
+                cmd.Parameters.Add(new NpgsqlParameter("feature1", author1.Id));
+                cmd.Parameters.Add(new NpgsqlParameter("feature2", author2.Id));
                 c.Open();
                 // If either row is missing, ExecuteScalar gives null and Convert.ToBoolean yields
                 // false. Any error is swallowed by the empty catch and also gives false.
@@ -851,10 +863,10 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
             {
                 c = new NpgsqlConnection(GetDatabaseString());
                 cmd = new NpgsqlCommand(sqlGetGeoms, c);
-                cmd.Parameters.Add(new NpgsqlParameter("area1",area1.ToString()));
-                cmd.Parameters.Add(new NpgsqlParameter("area2", area2.ToString()));
-                cmd.Parameters.Add(new NpgsqlParameter("feature1", author1.Id.ToString()));
-                cmd.Parameters.Add(new NpgsqlParameter("feature2", author2.Id.ToString()));
+                cmd.Parameters.Add(new NpgsqlParameter("area1",area1));
+                cmd.Parameters.Add(new NpgsqlParameter("area2", area2));
+                cmd.Parameters.Add(new NpgsqlParameter("feature1", author1.Id));
+                cmd.Parameters.Add(new NpgsqlParameter("feature2", author2.Id));
                 c.Open();
                 NpgsqlDataReader dr = cmd.ExecuteReader();
                 while (dr.Read())
