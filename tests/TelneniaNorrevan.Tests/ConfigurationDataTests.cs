@@ -1,5 +1,6 @@
 extern alias SyncLib;
 extern alias SyncLibEntities;
+using System;
 using Xunit;
 using Lib = SyncLib::Telnenia.Norrevan.Sync.Lib.Entities;
 using Entities = SyncLibEntities::Telnenia.Norrevan.Sync.Lib.Entities;
@@ -8,18 +9,28 @@ namespace Telnenia.Norrevan.Tests
 {
     public class ConfigurationDataTests
     {
-        [Fact]
-        public void SyncLibCopyCountsOnlyClientsOfTheCurrentRun()
+        /// <summary>
+        /// 004's and 005's copies have the same members, so one body checks either through dynamic.
+        /// </summary>
+        private static void CountsOnlyClientsOfTheCurrentRun(dynamic configuration, Func<dynamic> newClient, object running, object inactive)
         {
-            var configuration = new Lib.ConfigurationData { IsSynchronizing = true, SyncToken = 7, ActiveFeatureDataTotal = 9 };
-            configuration.Clients.Add(new Lib.ClientData { ClientID = 42, SyncToken = 7, LastSyncMessage = "A" });
-            configuration.Clients.Add(new Lib.ClientData { ClientID = 11, SyncToken = 7, IsSynchronizing = true });
-            configuration.Clients.Add(new Lib.ClientData { ClientID = 432, SyncToken = 6, LastSyncMessage = "old" });
+            configuration.IsSynchronizing = true;
+            configuration.SyncToken = 7;
+            configuration.ActiveFeatureDataTotal = 9;
+            foreach (var values in new[] { new object[] { 42, 7, false, "A" }, new object[] { 11, 7, true, null }, new object[] { 432, 6, false, "old" } })
+            {
+                dynamic client = newClient();
+                client.ClientID = (int)values[0];
+                client.SyncToken = (int)values[1];
+                client.IsSynchronizing = (bool)values[2];
+                client.LastSyncMessage = (string)values[3];
+                configuration.Clients.Add(client);
+            }
             configuration.ResetClientStatus();
 
             var status = configuration.GenerateSyncStatus();
 
-            Assert.Equal(Lib.CurrentSyncStatus.Running, status.CurrentStatus);
+            Assert.Equal(running, status.CurrentStatus);
             Assert.Equal(3, status.ClientsTotal);
             Assert.Equal(1, status.ClientsSynchronized);
             Assert.Equal(11, status.ActiveClientID);
@@ -28,30 +39,19 @@ namespace Telnenia.Norrevan.Tests
             Assert.Equal(-1, status.ActiveFeatureDataTotal);
 
             configuration.IsSynchronizing = false;
-            Assert.Equal(Lib.CurrentSyncStatus.Inactive, configuration.GenerateSyncStatus().CurrentStatus);
+            Assert.Equal(inactive, configuration.GenerateSyncStatus().CurrentStatus);
+        }
+
+        [Fact]
+        public void SyncLibCopyCountsOnlyClientsOfTheCurrentRun()
+        {
+            CountsOnlyClientsOfTheCurrentRun(new Lib.ConfigurationData(), () => new Lib.ClientData(), Lib.CurrentSyncStatus.Running, Lib.CurrentSyncStatus.Inactive);
         }
 
         [Fact]
         public void EntitiesCopyCountsOnlyClientsOfTheCurrentRun()
         {
-            var configuration = new Entities.ConfigurationData { IsSynchronizing = true, SyncToken = 7, ActiveFeatureDataTotal = 9 };
-            configuration.Clients.Add(new Entities.ClientData { ClientID = 42, SyncToken = 7, LastSyncMessage = "A" });
-            configuration.Clients.Add(new Entities.ClientData { ClientID = 11, SyncToken = 7, IsSynchronizing = true });
-            configuration.Clients.Add(new Entities.ClientData { ClientID = 432, SyncToken = 6, LastSyncMessage = "old" });
-            configuration.ResetClientStatus();
-
-            var status = configuration.GenerateSyncStatus();
-
-            Assert.Equal(Entities.CurrentSyncStatus.Running, status.CurrentStatus);
-            Assert.Equal(3, status.ClientsTotal);
-            Assert.Equal(1, status.ClientsSynchronized);
-            Assert.Equal(11, status.ActiveClientID);
-            Assert.Equal("A", status.Details);
-            Assert.Equal(-1, status.ActiveClientFeaturesTotal);
-            Assert.Equal(-1, status.ActiveFeatureDataTotal);
-
-            configuration.IsSynchronizing = false;
-            Assert.Equal(Entities.CurrentSyncStatus.Inactive, configuration.GenerateSyncStatus().CurrentStatus);
+            CountsOnlyClientsOfTheCurrentRun(new Entities.ConfigurationData(), () => new Entities.ClientData(), Entities.CurrentSyncStatus.Running, Entities.CurrentSyncStatus.Inactive);
         }
     }
 }
