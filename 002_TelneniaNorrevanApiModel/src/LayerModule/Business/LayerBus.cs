@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using AutoMapper;
@@ -9,11 +8,11 @@ namespace Telnenia.Norrevan.Api.Model.LayerModule.Business
 {
     public class LayerBus : BaseBus
     {
-        private readonly int _clientId;
+        private readonly ClientRepository _repository;
 
         public LayerBus(int clientId)
         {
-            _clientId = clientId;
+            _repository = new ClientRepository(clientId);
         }
 
         /// <summary>
@@ -22,7 +21,7 @@ namespace Telnenia.Norrevan.Api.Model.LayerModule.Business
         /// </summary>
         public LayerDTO Get(int layerId, bool fromMission)
         {
-            Layer layer = new ClientRepository(_clientId).Get<Layer>(layerId);
+            Layer layer = _repository.Get<Layer>(layerId);
             return layer == null ? null : Mapper.Map<Layer, LayerDTO>(layer);
         }
 
@@ -31,8 +30,7 @@ namespace Telnenia.Norrevan.Api.Model.LayerModule.Business
         /// </summary>
         public IEnumerable<LayerDTO> List(int scenarioId)
         {
-            ClientRepository repository = new ClientRepository(_clientId);
-            IList<Layer> layers = repository.List<Layer>().Where(x => x.Scenario == scenarioId).OrderBy(x => x.Id).ToList();
+            IList<Layer> layers = _repository.List<Layer>().Where(x => x.Scenario == scenarioId).OrderBy(x => x.Id).ToList();
             return Mapper.Map<IList<Layer>, IList<LayerDTO>>(layers);
         }
 
@@ -41,17 +39,16 @@ namespace Telnenia.Norrevan.Api.Model.LayerModule.Business
         /// </summary>
         public void CopyLayers(int fromScenarioId, int toScenarioId)
         {
-            ClientRepository repository = new ClientRepository(_clientId);
-            foreach (Layer layer in repository.List<Layer>().Where(x => x.Scenario == fromScenarioId).ToList())
+            foreach (Layer layer in _repository.List<Layer>().Where(x => x.Scenario == fromScenarioId).ToList())
             {
                 Layer copy = new Layer { Scenario = toScenarioId, FeatureId = layer.FeatureId, Columns = new List<LayerColumn>() };
                 foreach (LayerColumn column in layer.Columns)
                 {
                     LayerColumn columnCopy = new LayerColumn { Name = column.Name, DefaultValue = column.DefaultValue, Type = column.Type };
-                    repository.Save(columnCopy);
+                    _repository.Save(columnCopy);
                     copy.Columns.Add(columnCopy);
                 }
-                repository.Save(copy);
+                _repository.Save(copy);
             }
         }
     }
