@@ -6,6 +6,9 @@ using Telnenia.Norrevan.Api.Model.DataModule;
 using Telnenia.Norrevan.Api.Model.UserModule.Business;
 using Telnenia.Norrevan.Api.Model.UserModule.Entities;
 
+// The factories and maps are registered once per process, as at the API's start, not by parallel classes.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Telnenia.Norrevan.Tests
 {
     /// <summary>
