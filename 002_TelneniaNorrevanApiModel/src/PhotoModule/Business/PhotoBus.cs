@@ -84,9 +84,9 @@ namespace Telnenia.Norrevan.Api.Model.PhotoModule.Business
             };
             _repository.Save(photo, true);
 
-            var author = new FeatureBus(_clientId).Get(feature);
+            var featureDTO = new FeatureBus(_clientId).Get(feature);
             using (var connection = new NpgsqlConnection(BaseService.GetDatabaseString()))
-            using (var command = new NpgsqlCommand("UPDATE " + author.TableScheme + "." + author.TableName + " SET photocount = photocount + 1, epochstamp = (EXTRACT(EPOCH FROM CURRENT_TIMESTAMP)*1000) WHERE featureid = :featureid AND featurerowid = :featurerowid", connection))
+            using (var command = new NpgsqlCommand("UPDATE " + featureDTO.TableScheme + "." + featureDTO.TableName + " SET photocount = photocount + 1, epochstamp = (EXTRACT(EPOCH FROM CURRENT_TIMESTAMP)*1000) WHERE featureid = :featureid AND featurerowid = :featurerowid", connection))
             {
                 connection.Open();
                 command.Parameters.AddWithValue("featureid", feature);
