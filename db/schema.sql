@@ -221,21 +221,28 @@ CREATE TABLE IF NOT EXISTS gcclient42.featurerows (
     numbercol01 double precision
 );
 
--- SyncManager's point layer "Ambulante" of client 42: layer 1614 (the id the SyncLib sends as
--- targetLayer) over point feature 1614, with the columns it sends (datecol01, textcol01).
+-- SyncManager's point layers of client 42: "Ambulante" 1614, "Bar e Restaurantes" 1615, "Calçadas" 1616,
+-- "Publicidade" 1617 and "Terrenos Baldios" 1618. Each layer (the id the SyncLib sends as targetLayer)
+-- lies over the point feature of the same id, with the columns it sends; 1618 sends datecol01 only.
+CREATE TEMP TABLE seedcolumns (id, columnname, columntype) AS
+    SELECT l, c, t FROM generate_series(1614, 1618) AS l, (VALUES ('datecol01', 'D'), ('textcol01', 'S')) AS v (c, t)
+    WHERE l < 1618 OR c = 'datecol01';
 INSERT INTO gcclient42.features (id, geomtype, tablescheme, tablename, tablesequence, rowsequence)
-    VALUES (1614, 'POINT', 'gcclient42', 'featurerows', 'featurerows_id_seq', 'featurerows_row_seq')
+    SELECT l, 'POINT', 'gcclient42', 'featurerows', 'featurerows_id_seq', 'featurerows_row_seq'
+    FROM generate_series(1614, 1618) AS l
     ON CONFLICT (id) DO NOTHING;
 INSERT INTO gcclient42.featurecolumns (featureid, columnname)
-    SELECT 1614, c FROM unnest(ARRAY['featurerowid', 'datecol01', 'textcol01']) AS c
-    WHERE NOT EXISTS (SELECT 1 FROM gcclient42.featurecolumns WHERE featureid = 1614);
-INSERT INTO gcclient42.layers (id, mapid, featureid) VALUES (1614, 0, 1614) ON CONFLICT (id) DO NOTHING;
+    SELECT s.id, s.columnname FROM (SELECT id, 'featurerowid' AS columnname FROM seedcolumns
+        UNION SELECT id, columnname FROM seedcolumns) AS s
+    WHERE NOT EXISTS (SELECT 1 FROM gcclient42.featurecolumns f WHERE f.featureid = s.id);
+INSERT INTO gcclient42.layers (id, mapid, featureid) SELECT l, 0, l FROM generate_series(1614, 1618) AS l ON CONFLICT (id) DO NOTHING;
 DO $$ BEGIN
-    PERFORM setval(pg_get_serial_sequence('gcclient42.layers', 'id'), GREATEST(1614, (SELECT max(id) FROM gcclient42.layers)));
+    PERFORM setval(pg_get_serial_sequence('gcclient42.layers', 'id'), GREATEST(1618, (SELECT max(id) FROM gcclient42.layers)));
 END $$;
 INSERT INTO gcclient42.layercolumns (layerid, columnname, columntype)
-    SELECT 1614, c, t FROM (VALUES ('datecol01', 'D'), ('textcol01', 'S')) AS v (c, t)
-    WHERE NOT EXISTS (SELECT 1 FROM gcclient42.layercolumns WHERE layerid = 1614);
+    SELECT s.id, s.columnname, s.columntype FROM seedcolumns s
+    WHERE NOT EXISTS (SELECT 1 FROM gcclient42.layercolumns c WHERE c.layerid = s.id);
+DROP TABLE seedcolumns;
 
 CREATE TABLE IF NOT EXISTS gcclient42.photos (
     id serial PRIMARY KEY,

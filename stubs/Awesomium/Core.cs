@@ -60,7 +60,7 @@ namespace Awesomium.Core
             if (array != null)
                 return "[" + string.Join(",", array.Select(v => v == null ? "null" : v.ToScript())) + "]";
             if (Value is string)
-                return new JavaScriptSerializer().Serialize(Value);
+                return new JavaScriptSerializer { MaxJsonLength = int.MaxValue }.Serialize(Value);
             if (Value is bool)
                 return (bool) Value ? "true" : "false";
             return Value == null ? "null" : Convert.ToString(Value, CultureInfo.InvariantCulture);
