@@ -3,7 +3,7 @@ using System;
 namespace Telnenia.Norrevan.Sync.Lib
 {
   /// <summary>
-  /// Fixed build settings; every URL getter depends on ENVIRONMENT.
+  /// Fixed build settings; every URL getter depends on IsDevelopmentMode().
   /// </summary>
   public abstract class EnvironmentSettings
   {

@@ -10,12 +10,13 @@ namespace Telnenia.Norrevan.Api.Controllers
     public class PhotoController : BaseController
     {
         /// <summary>
-        /// The multipart part "image" becomes a photo of the feature row; answers the photo's id.
+        /// The multipart part "image" becomes a photo of the feature row in the signed-in user's
+        /// client, whatever client the query names; answers the photo's id.
         /// </summary>
         [HttpPost]
         public GCResponse UploadPhoto(int feature, int rowid, int parent, string description, int rotate, int client)
         {
-            SignedUser();
+            client = SignedUser().Client.Id;
             var multipart = Task.Run(() => Request.Content.ReadAsMultipartAsync()).Result;
             var image = multipart.Contents.First(c => c.Headers.ContentDisposition.Name.Trim('"') == "image");
             var photo = new PhotoBus(client).UploadPhoto(image.ReadAsStreamAsync().Result, image.Headers.ContentDisposition.FileName.Trim('"'),

@@ -47,8 +47,6 @@ namespace Amazon.S3
 
         public FileAmazonS3(string folder)
         {
-            if (string.IsNullOrEmpty(folder))
-                throw new ConfigurationErrorsException("appSetting AWSStorageFolder is not set.");
             _folder = folder;
         }
 

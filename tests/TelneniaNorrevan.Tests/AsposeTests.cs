@@ -14,6 +14,8 @@ namespace Telnenia.Norrevan.Tests
             var data = new AsposeDataDictionary();
             data.AddValue("ativo", true);
             data.AddValue("preco", 1234.5);
+            data.AddValue("tres", 3);
+            data.AddValue("ano", 2009.75);
             data.AddValue("data", new DateTime(2024, 3, 1));
             data.AddValue("PHOTO_NAME", "foto1.jpg");
             data.AddValue("layer_name", "Layer 01");
@@ -30,6 +32,10 @@ namespace Telnenia.Norrevan.Tests
             Assert.Equal("1.234,50", value);
             source.GetValue("preco|in_words", out value);
             Assert.Equal("Um mil, duzentos e trinta e quatro unidades e cinquenta centésimos", value);
+            source.GetValue("tres|in_words", out value);
+            Assert.Equal("Três unidades", value);
+            source.GetValue("ano|in_words", out value);
+            Assert.Equal("Dois mil, nove unidades e setenta e cinco centésimos", value);
             source.GetValue("data|day_of_week", out value);
             Assert.Equal("sexta-feira", value);
             source.GetValue("foto_nome", out value);

@@ -230,7 +230,7 @@ namespace Telnenia.Norrevan.Api.Extension.AsposeModule
             string number = FormatNumber(value, "c");
 
             // Relação de palavras
-            string[] unidades = new string[] { "", " e um", " e dois", " e trez", " e quatro", " e cinco", " e seis", " e sete", " e oito", " e nove" };
+            string[] unidades = new string[] { "", " e um", " e dois", " e três", " e quatro", " e cinco", " e seis", " e sete", " e oito", " e nove" };
             string[] dezenasEspeciais = new string[] { "", " e onze", " e doze", " e treze", " e quatorze", " e quinze", " e dezesseis", " e dezessete", " e dezoito", " e dezenove" };
             string[] dezenas = new string[] { "", " e dez", " e vinte", " e trinta", " e quarenta", " e cinquenta", " e sessenta", " e setenta", " e oitenta", " e noventa" };
             string[] centenas = new string[] { "", " e cento", " e duzentos", " e trezentos", " e quatrocentos", " e quinhentos", " e seiscentos", " e setecentos", " e oitocentos", " e novecentos" };
@@ -294,7 +294,7 @@ namespace Telnenia.Norrevan.Api.Extension.AsposeModule
                         // Each fragment begins with " e"; later groups have it trimmed and are
                         // joined with a comma.
                         if (extenso.Length > 0)
-                            aux_texto = "," + aux_texto.Trim().Trim(new char[] { 'e' });
+                            aux_texto = "," + aux_texto.Trim().TrimStart(new char[] { 'e' });
 
                         extenso += aux_texto;
                     }

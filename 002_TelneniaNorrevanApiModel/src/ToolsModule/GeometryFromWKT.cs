@@ -63,7 +63,7 @@ namespace Telnenia.Norrevan.Api.Model.ToolsModule
 
         public WktTokenizer(string text)
         {
-            _text = text ?? "";
+            _text = text;
         }
 
         private TokenType TypeAt(int i)

@@ -37,15 +37,10 @@ namespace Telnenia.Norrevan.Api.Model.ScenarioModule.Entities
                 mapgroups = Groups,
                 userpermissions = Permissions?.Select(p => p.ConvertTo()).ToList(),
                 layers = Layers,
-                layerList = LayerList?.Select(l => l.ConvertTo()).ToList(),
                 zoom = Zoom,
                 lng = Lng,
                 lat = Lat,
-                mapbase = MapBase,
-                mapServiceLayers = MapServiceLayers?.Select(l => l.ConvertTo()).ToList(),
-                mapServiceLayerFolders = MapServiceLayerFolders?.Select(f => f.ConvertTo()).ToList(),
-                published = Published,
-                mapkey = MapKey
+                mapbase = MapBase
             };
         }
     }
