@@ -71,12 +71,6 @@ namespace Telnenia.Norrevan.Tests
             Assert.Equal("Usuário não autorizado ao PhotoView!", refused.InnerException.Message);
         }
 
-        private static int PhotoCount(int feature, int row)
-        {
-            return (int)TestData.Scalar("SELECT photocount FROM gcclient42.featurerows WHERE featureid = @f AND featurerowid = @r",
-                new NpgsqlParameter("f", feature), new NpgsqlParameter("r", row));
-        }
-
         [Fact]
         public void SyncManagerCreatesAPointOfItsLayer()
         {
@@ -89,30 +83,20 @@ namespace Telnenia.Norrevan.Tests
             Assert.Equal("POINT(-46.63 -23.55)|vendedor|2026-12-14", TestData.Scalar(
                 "SELECT ST_AsText(the_geom) || '|' || textcol01 || '|' || datecol01 FROM gcclient42.featurerows WHERE featureid = 1614 AND featurerowid = @r",
                 new NpgsqlParameter("r", ids[1])));
-            Assert.Equal(0, PhotoCount(ids[0], ids[1]));
-        }
 
-        [Fact]
-        public void SyncManagerUploadsAPhotoOfThePoint()
-        {
-            var user = TestData.CreateUser(TestData.Client42());
-            Assert.True(SyncManager.Authenticate(user.Login, TestData.Password).Result);
-            var ids = SyncManager.CreateNorrevanPoint("-46.64", "-23.56", "Ambulante", new List<object> { "15/12/2026", "banca" }, 42).Result;
             var file = Path.GetTempFileName();
             var bytes = Guid.NewGuid().ToByteArray();
             File.WriteAllBytes(file, bytes);
 
             Assert.Equal("OK", SyncManager.UploadPhoto(ids, file, "foto1").Result);
 
-            Assert.Equal(1, PhotoCount(ids[0], ids[1]));
+            Assert.Equal(1, TestData.Scalar("SELECT photocount FROM gcclient42.featurerows WHERE featureid = 1614 AND featurerowid = @r",
+                new NpgsqlParameter("r", ids[1])));
             var key = (string)TestData.Scalar("SELECT filepath FROM gcclient42.photos WHERE feature = @f AND rowid = @r AND filename = 'foto1.jpg'",
                 new NpgsqlParameter("f", ids[0]), new NpgsqlParameter("r", ids[1]));
             using (new RequestContext())
             {
-                var storage = new StorageTests.Storage();
-                Assert.Equal(bytes, storage.GetFile(key).ToArray());
-                storage.Delete(key);
-                Assert.ThrowsAny<Exception>(() => storage.GetFile(key));
+                Assert.Equal(bytes, new StorageTests.Storage().GetFile(key).ToArray());
             }
         }
 

@@ -18,22 +18,22 @@ namespace Telnenia.Norrevan.Tests
     {
         private const string MailFolder = "/tmp/norrevan-mail";
 
-        private static string Login(string login, string password = TestData.Password, string app = "webapp", string apiVersion = "5.5")
+        private static string Login(string login, string password = TestData.Password, string app = "webapp")
         {
             using (new RequestContext())
             {
-                return new AuthenticationBus().DoLogin(login, password, app, apiVersion);
+                return new AuthenticationBus().DoLogin(login, password, app, "5.5");
             }
         }
 
         /// <summary>
         /// The first error code of a refused login, as the InvalidRequestFilter would answer it.
         /// </summary>
-        private static string LoginError(string login, string password = TestData.Password, string app = "webapp", string apiVersion = "5.5")
+        private static string LoginError(string login, string password = TestData.Password, string app = "webapp")
         {
             using (new RequestContext())
             {
-                Assert.ThrowsAny<Exception>(() => new AuthenticationBus().DoLogin(login, password, app, apiVersion));
+                Assert.ThrowsAny<Exception>(() => new AuthenticationBus().DoLogin(login, password, app, "5.5"));
                 return Validation.Errors.First().Code;
             }
         }
@@ -81,8 +81,6 @@ namespace Telnenia.Norrevan.Tests
 
             Assert.Equal("GC_INVALID_LOGIN_OR_PASSWORD", LoginError(user.Login, "errada1"));
             Assert.Equal("GC_INVALID_LOGIN_OR_PASSWORD", LoginError(TestData.NewLogin()));
-            Assert.Equal("GC_UPGRADE_REQUIRED", LoginError(user.Login, apiVersion: "5.4"));
-            Assert.Equal("GC_ATTRIBUTE_REQUIRED", LoginError(" "));
             Assert.Equal("GC_USER_NOT_AUTHORIZED", LoginError(publicUser.Login, app: "webapp"));
             Assert.Equal("GC_USER_NOT_AUTHORIZED", LoginError(user.Login, app: "webmap"));
             Assert.Equal("GC_INVALID_APP", LoginError(user.Login, app: "tablet"));

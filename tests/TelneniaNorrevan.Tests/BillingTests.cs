@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Web;
 using System.Web.Configuration;
 using Npgsql;
 using PayPal.Stub;
-using Telnenia.Norrevan.Api.Extension.ValidationModule;
 using Telnenia.Norrevan.Api.Model.BillingModule.Business;
 using Telnenia.Norrevan.Api.Model.BillingModule.Entities;
 using Telnenia.Norrevan.Api.Model.ClientModule.Entities;
@@ -31,31 +29,7 @@ namespace Telnenia.Norrevan.Tests
             }
         }
 
-        /// <summary>
-        /// Runs the call in a request signed in as the user.
-        /// </summary>
-        private static T As<T>(User user, Func<BillingBus, T> call)
-        {
-            using (new RequestContext())
-            {
-                HttpContext.Current.User = new NorrevanPrincipal(new SystemRepository().Get<User>(user.Id));
-                return call(new BillingBus());
-            }
-        }
-
-        private static void As(User user, Action<BillingBus> call)
-        {
-            As(user, bus => { call(bus); return 0; });
-        }
-
-        private static string Error(User user, Action<BillingBus> call)
-        {
-            return As(user, bus =>
-            {
-                Assert.ThrowsAny<Exception>(() => call(bus));
-                return Validation.Errors.First().Code;
-            });
-        }
+        private static readonly Func<User, BillingBus> Bus = user => new BillingBus();
 
         private static string Agree(BillingBus bus, long storage)
         {
@@ -67,7 +41,7 @@ namespace Telnenia.Norrevan.Tests
         /// </summary>
         private static string Subscribe(User admin, long storage = 1)
         {
-            return As(admin, bus => Agree(bus, storage)).Substring(ConfirmUrl.Length);
+            return TestData.As(admin, Bus, bus => Agree(bus, storage)).Substring(ConfirmUrl.Length);
         }
 
         /// <summary>
@@ -77,7 +51,7 @@ namespace Telnenia.Norrevan.Tests
         {
             var admin = TestData.CreateUser(TestData.CreateClient(), "admin");
             PayPal.AcceptAgreement(Subscribe(admin));
-            As(admin, bus => bus.ConfirmCurrentSubscription());
+            TestData.As(admin, Bus, bus => bus.ConfirmCurrentSubscription());
             return admin;
         }
 
@@ -106,12 +80,12 @@ namespace Telnenia.Norrevan.Tests
         public void CreateSubscriptionAgreementRefusals()
         {
             var client = TestData.CreateClient();
-            Assert.Equal("GC_USER_NOT_AUTHORIZED", Error(TestData.CreateUser(client), bus => Agree(bus, 1)));
+            Assert.Equal("GC_USER_NOT_AUTHORIZED", TestData.Error(TestData.CreateUser(client), Bus, bus => Agree(bus, 1)));
             var admin = TestData.CreateUser(client, "admin");
             Sql("UPDATE norrevan.clients SET upload_current = 1536 * 1024 * 1024 WHERE id = @id", client.Id);
-            Assert.Equal("GC_INVALID_PLAN", Error(admin, bus => Agree(bus, 1)));
+            Assert.Equal("GC_INVALID_PLAN", TestData.Error(admin, Bus, bus => Agree(bus, 1)));
             Sql("UPDATE norrevan.clients SET plan = 'corporate' WHERE id = @id", client.Id);
-            Assert.Equal("GC_INVALID_PLAN", Error(admin, bus => Agree(bus, 2)));
+            Assert.Equal("GC_INVALID_PLAN", TestData.Error(admin, Bus, bus => Agree(bus, 2)));
             Assert.Empty(Billings(client.Id));
         }
 
@@ -128,15 +102,15 @@ namespace Telnenia.Norrevan.Tests
             Assert.Equal(2 * 11 + 100 * 3 + 3 * 2 + 2 * 2, billing.BillingValue);
             Assert.True(billing.Active);
             Assert.Equal("subscription", billing.Plan);
-            Assert.Contains(new List<string> { "BILLINGAGREEMENTACCEPTEDSTATUS", "0" }, As(admin, bus => bus.GetDetails(token)));
+            Assert.Contains(new List<string> { "BILLINGAGREEMENTACCEPTEDSTATUS", "0" }, TestData.As(admin, Bus, bus => bus.GetDetails(token)));
 
-            As(admin, bus => bus.ConfirmSubscriptionByToken(token));
+            TestData.As(admin, Bus, bus => bus.ConfirmSubscriptionByToken(token));
             Assert.Null(Billings(client.Id).Single().BillingId);
             Assert.Equal("trial", ClientOf(client.Id).Plan);
-            Assert.Equal(ConfirmUrl + token, As(admin, bus => bus.GetPayPalConfirmUrl()));
+            Assert.Equal(ConfirmUrl + token, TestData.As(admin, Bus, bus => bus.GetPayPalConfirmUrl()));
 
             PayPal.AcceptAgreement(token);
-            As(admin, bus => bus.ConfirmSubscriptionByToken(token));
+            TestData.As(admin, Bus, bus => bus.ConfirmSubscriptionByToken(token));
             billing = Billings(client.Id).Single();
             Assert.StartsWith("I-", billing.BillingId);
             Assert.True(billing.Accepted);
@@ -146,19 +120,19 @@ namespace Telnenia.Norrevan.Tests
             Assert.Equal(2L * 1024 * 1024 * 1024, confirmed.UploadMax);
             Assert.Equal(billing.BillingStartDate, confirmed.Expires);
             Assert.True(confirmed.Expires > DateTime.UtcNow);
-            Assert.Equal("", As(admin, bus => bus.GetPayPalConfirmUrl()));
+            Assert.Equal("", TestData.As(admin, Bus, bus => bus.GetPayPalConfirmUrl()));
         }
 
         [Fact]
         public void RequestBillingStatusMovesTheExpiryOnlyForAPaidCycle()
         {
             var admin = TestData.CreateUser(TestData.CreateClient(), "admin");
-            var status = As(admin, bus => bus.RequestBillingStatus());
+            var status = TestData.As(admin, Bus, bus => bus.RequestBillingStatus());
             Assert.False(status.Active);
             Assert.Equal("trial", status.CurrentPlan);
 
             PayPal.AcceptAgreement(Subscribe(admin));
-            As(admin, bus => bus.ConfirmCurrentSubscription());
+            TestData.As(admin, Bus, bus => bus.ConfirmCurrentSubscription());
             var clientId = admin.Client.Id;
             var billing = Billings(clientId).Single();
             using (new RequestContext())
@@ -192,14 +166,14 @@ namespace Telnenia.Norrevan.Tests
             var profile = Billings(admin.Client.Id).Single().BillingId;
             PayPal.OweBalance(profile, 50);
 
-            var status = As(admin, bus => bus.RequestBillingStatus());
+            var status = TestData.As(admin, Bus, bus => bus.RequestBillingStatus());
             Assert.Equal(50.0, status.DebtAmount);
             Assert.Equal(DateTime.Today, status.DebtBillingDate);
             Assert.Equal(1, status.DebtBillingFails);
-            Assert.Equal(2, As(admin, bus => bus.RequestBillingStatus()).DebtBillingFails);
+            Assert.Equal(2, TestData.As(admin, Bus, bus => bus.RequestBillingStatus()).DebtBillingFails);
             Assert.Equal(2, PayPal.Bills(profile));
 
-            var rows = As(admin, bus => bus.BillOutstandingAmount(profile));
+            var rows = TestData.As(admin, Bus, bus => bus.BillOutstandingAmount(profile));
             Assert.Equal(new List<string> { "[[ GetRecurringPaymentsProfileDetails ]]", "True" }, rows[0]);
             Assert.Contains(new List<string> { "OUTSTANDINGBALANCE", "50.00" }, rows);
             Assert.Equal(new List<string> { "ACK", "Success" }, rows.Last(r => r[0] == "ACK"));
@@ -211,21 +185,21 @@ namespace Telnenia.Norrevan.Tests
         {
             var admin = Subscribed();
             var billing = Billings(admin.Client.Id).Single();
-            Assert.Equal("GC_USER_NOT_AUTHORIZED", Error(TestData.CreateUser(admin.Client), bus => bus.CancelCurrentSubscription()));
-            Assert.Equal("GC_USER_NOT_AUTHORIZED", Error(admin, bus => bus.CancelClientSubscription(admin.Client.Id)));
-            As(admin, bus => bus.CancelSubscriptionByToken(billing.Token));
+            Assert.Equal("GC_USER_NOT_AUTHORIZED", TestData.Error(TestData.CreateUser(admin.Client), Bus, bus => bus.CancelCurrentSubscription()));
+            Assert.Equal("GC_USER_NOT_AUTHORIZED", TestData.Error(admin, Bus, bus => bus.CancelClientSubscription(admin.Client.Id)));
+            TestData.As(admin, Bus, bus => bus.CancelSubscriptionByToken(billing.Token));
             Assert.True(Billings(admin.Client.Id).Single().Active);
 
-            As(admin, bus => bus.CancelCurrentSubscription());
+            TestData.As(admin, Bus, bus => bus.CancelCurrentSubscription());
             Assert.Equal("Canceled by User", Billings(admin.Client.Id).Single().Status);
-            Assert.Contains(new List<string> { "STATUS", "Cancelled" }, As(admin, bus => bus.GetProfile(billing.BillingId)));
+            Assert.Contains(new List<string> { "STATUS", "Cancelled" }, TestData.As(admin, Bus, bus => bus.GetProfile(billing.BillingId)));
 
             var other = Subscribed();
             var sysman = TestData.CreateUser(admin.Client, "sysman");
-            As(sysman, bus => bus.CancelClientSubscription(other.Client.Id));
+            TestData.As(sysman, Bus, bus => bus.CancelClientSubscription(other.Client.Id));
             billing = Billings(other.Client.Id).Single();
             Assert.False(billing.Active);
-            Assert.Contains(new List<string> { "STATUS", "Cancelled" }, As(admin, bus => bus.GetProfile(billing.BillingId)));
+            Assert.Contains(new List<string> { "STATUS", "Cancelled" }, TestData.As(admin, Bus, bus => bus.GetProfile(billing.BillingId)));
         }
 
         [Fact]
@@ -238,9 +212,9 @@ namespace Telnenia.Norrevan.Tests
             Assert.Equal(new[] { first, second }, billings.Select(b => b.Token));
             Assert.Equal(new[] { false, true }, billings.Select(b => b.Active));
 
-            As(admin, bus => bus.CancelSubscriptionByToken(second));
+            TestData.As(admin, Bus, bus => bus.CancelSubscriptionByToken(second));
             Assert.Equal("Canceled by Token", Billings(admin.Client.Id).Last().Status);
-            Assert.Equal("", As(admin, bus => bus.GetPayPalConfirmUrl()));
+            Assert.Equal("", TestData.As(admin, Bus, bus => bus.GetPayPalConfirmUrl()));
         }
 
         [Fact]

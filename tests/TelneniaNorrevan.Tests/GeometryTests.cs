@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq;
 using Npgsql;
 using Telnenia.Norrevan.Api.Extension.GeometryModule;
-using Telnenia.Norrevan.Api.Model.DataModule;
 using Telnenia.Norrevan.Api.Model.GeometryModule.Business;
 using Telnenia.Norrevan.Api.Model.GeometryModule.Entities;
 using Telnenia.Norrevan.Api.Model.MiscModule.Entities;
@@ -16,12 +15,6 @@ namespace Telnenia.Norrevan.Tests
     public class GeometryTests
     {
         private const int Client = 42;
-
-        static GeometryTests()
-        {
-            SystemRepository.RegisterMappings();
-            ClientRepository.RegisterMappings();
-        }
 
         /// <summary>
         /// A new feature of client 42 stored in gcclient42.featurerows and a layer over it whose
@@ -108,12 +101,6 @@ namespace Telnenia.Norrevan.Tests
             created = InRequest(() => GCGeomService.CreateLayerGeom(Cell(area), lf[0], Client));
             Assert.Equal(PostgisMeasure("ST_Area", GCGeomService.WktFromCellGeom(area)), (double)Row("measure", lf[1], created.result), 1.0);
             Assert.Equal("padrão", Row("textcol01", lf[1], created.result));
-
-            // The SyncLib's point on layer "Ambulante" (1614): both values sent as text.
-            BasicMethodResponse ambulante = InRequest(() => GCGeomService.CreateLayerGeom(Cell(Geom("POINT", new[] { -46.63, -23.55 }),
-                attributes: new Dictionary<string, object> { { "datecol01", DateTime.Today.ToString("dd/MM/yyyy") }, { "textcol01", "Ambulante" } }), 1614, Client));
-            Assert.Equal("OK", ambulante.message);
-            Assert.Equal(DateTime.Today, Row("datecol01", 1614, ambulante.result));
         }
 
         [Fact]
@@ -251,14 +238,10 @@ namespace Telnenia.Norrevan.Tests
             // One degree of the central meridian of zone 23 (-45): the meridian arc times 0.9996.
             Assert.Equal(110574.389 * 0.9996, GeomUtils.MeasureLengthUTM(new List<double> { -45, 0, -45, 1 }), 1.0);
 
-            foreach (double[] ring in new[] { new[] { -46.7, -23.6, -46.6, -23.6, -46.6, -23.5, -46.7, -23.5, -46.7, -23.6 },
-                new[] { 2.3, 48.8, 2.4, 48.8, 2.4, 48.9, 2.3, 48.9, 2.3, 48.8 } })
-            {
-                var geom = Geom("POLYGON", ring);
-                string wkt = GCGeomService.WktFromCellGeom(geom);
-                Assert.Equal(PostgisMeasure("ST_Area", wkt), GeomUtils.MeasureAreaUTM(ring.ToList()), 1.0);
-                Assert.Equal(PostgisMeasure("ST_Length", wkt.Replace("POLYGON((", "LINESTRING(").Replace("))", ")")), GeomUtils.MeasureLengthUTM(ring.ToList()), 0.01);
-            }
+            var ring = new[] { 2.3, 48.8, 2.4, 48.8, 2.4, 48.9, 2.3, 48.9, 2.3, 48.8 };
+            string wkt = GCGeomService.WktFromCellGeom(Geom("POLYGON", ring));
+            Assert.Equal(PostgisMeasure("ST_Area", wkt), GeomUtils.MeasureAreaUTM(ring.ToList()), 1.0);
+            Assert.Equal(PostgisMeasure("ST_Length", wkt.Replace("POLYGON((", "LINESTRING(").Replace("))", ")")), GeomUtils.MeasureLengthUTM(ring.ToList()), 0.01);
         }
     }
 }

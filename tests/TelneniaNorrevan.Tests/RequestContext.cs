@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Web;
 using Telnenia.Norrevan.Api.Extension.DataModule;
+using Telnenia.Norrevan.Api.Model.DataModule;
 
 namespace Telnenia.Norrevan.Tests
 {
@@ -18,11 +19,14 @@ namespace Telnenia.Norrevan.Tests
             AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "/");
             AppDomain.CurrentDomain.SetData(".appVPath", "/");
             AppDomain.CurrentDomain.SetData(".:!MonoAspNetHostedApp!:.", "yes");
+            // The object maps, registered once as at the API's start.
+            SystemRepository.RegisterMappings();
+            ClientRepository.RegisterMappings();
         }
 
-        public RequestContext(string query = "")
+        public RequestContext()
         {
-            HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/", query), new HttpResponse(new StringWriter()));
+            HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(new StringWriter()));
         }
 
         public void Dispose()

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Web;
 using Npgsql;
-using Telnenia.Norrevan.Api.Extension.ValidationModule;
 using Telnenia.Norrevan.Api.Model.ClientModule.Entities;
-using Telnenia.Norrevan.Api.Model.DataModule;
 using Telnenia.Norrevan.Api.Model.ScenarioModule.Business;
 using Telnenia.Norrevan.Api.Model.ScenarioModule.Entities;
 using Telnenia.Norrevan.Api.Model.UserModule.Entities;
@@ -19,37 +16,7 @@ namespace Telnenia.Norrevan.Tests
         private static readonly User Admin = TestData.CreateUser(Client, "admin");
         private static readonly User Reader = TestData.CreateUser(Client);
 
-        static ScenarioTests()
-        {
-            SystemRepository.RegisterMappings();
-            ClientRepository.RegisterMappings();
-        }
-
-        /// <summary>
-        /// Runs a job of the user's client's ScenarioBus in a request of its own, signed in as the user.
-        /// </summary>
-        private static T As<T>(User user, Func<ScenarioBus, T> job)
-        {
-            using (new RequestContext())
-            {
-                HttpContext.Current.User = new NorrevanPrincipal(new SystemRepository().Get<User>(user.Id));
-                return job(new ScenarioBus(user.Client.Id));
-            }
-        }
-
-        private static void As(User user, Action<ScenarioBus> job)
-        {
-            As(user, bus => { job(bus); return 0; });
-        }
-
-        private static string Error(User user, Action<ScenarioBus> job)
-        {
-            return As(user, bus =>
-            {
-                Assert.ThrowsAny<Exception>(() => job(bus));
-                return Validation.Errors.First().Code;
-            });
-        }
+        private static readonly Func<User, ScenarioBus> Bus = user => new ScenarioBus(user.Client.Id);
 
         private static object Sql(string sql, params object[] values)
         {
@@ -87,10 +54,10 @@ namespace Telnenia.Norrevan.Tests
             int permitted = NewMap(prefix + " b", Reader.Id);
             int other = NewMap(prefix + " a");
 
-            List<int> forAdmin = As(Admin, bus => bus.List().Select(m => m.Id).ToList());
+            List<int> forAdmin = TestData.As(Admin, Bus, bus => bus.List().Select(m => m.Id).ToList());
             Assert.True(forAdmin.IndexOf(other) >= 0 && forAdmin.IndexOf(other) < forAdmin.IndexOf(permitted));
 
-            List<int> forReader = As(Reader, bus => bus.List().Select(m => m.Id).ToList());
+            List<int> forReader = TestData.As(Reader, Bus, bus => bus.List().Select(m => m.Id).ToList());
             Assert.Contains(permitted, forReader);
             Assert.DoesNotContain(other, forReader);
         }
@@ -102,7 +69,7 @@ namespace Telnenia.Norrevan.Tests
             long key = 9007199254740000L - id;
             Sql("INSERT INTO norrevan.webmaps (mapclient, mapid, mapkey) VALUES (42, @p0, @p1)", id, key);
 
-            ScenarioDTO map = As(Reader, bus => bus.Get(id));
+            ScenarioDTO map = TestData.As(Reader, Bus, bus => bus.Get(id));
             Assert.Equal(7, map.LayerList.Single().FeatureId);
             Assert.Equal("nome", map.LayerList.Single().Columns.Single().Name);
             Assert.Equal(id, map.MapServiceLayers.Single().Scenario);
@@ -111,17 +78,17 @@ namespace Telnenia.Norrevan.Tests
             Assert.Equal(key, map.MapKey);
 
             User stranger = TestData.CreateUser(Client);
-            Assert.Null(As(stranger, bus => bus.Get(id)));
+            Assert.Null(TestData.As(stranger, Bus, bus => bus.Get(id)));
         }
 
         [Fact]
         public void TryCreateIsRefusedToNonAdminsAndAtTheClientsLimit()
         {
             var scenario = new ScenarioDTO { Name = TestData.NewLogin() };
-            Assert.Equal("GC_USER_NOT_AUTHORIZED", Error(Reader, bus => bus.TryCreate(scenario)));
+            Assert.Equal("GC_USER_NOT_AUTHORIZED", TestData.Error(Reader, Bus, bus => bus.TryCreate(scenario)));
 
             User fullClientAdmin = TestData.CreateUser(TestData.CreateClient(), "admin");
-            Assert.Equal("GC_SCENARIOS_LIMIT_REACHED", Error(fullClientAdmin, bus => bus.TryCreate(scenario)));
+            Assert.Equal("GC_SCENARIOS_LIMIT_REACHED", TestData.Error(fullClientAdmin, Bus, bus => bus.TryCreate(scenario)));
         }
 
         [Fact]
@@ -130,16 +97,16 @@ namespace Telnenia.Norrevan.Tests
             string name = TestData.NewLogin();
             int before = MapsCurrent();
 
-            As(Admin, bus => bus.TryCreate(new ScenarioDTO { Name = name, Zoom = 4, Lng = "-43", Lat = "-22", Permissions = new List<PermissionSTO> { new PermissionSTO { User = Reader.Id } } }));
+            TestData.As(Admin, Bus, bus => bus.TryCreate(new ScenarioDTO { Name = name, Zoom = 4, Lng = "-43", Lat = "-22", Permissions = new List<PermissionSTO> { new PermissionSTO { User = Reader.Id } } }));
             int id = MapId(name);
             Assert.Equal(before + 1, MapsCurrent());
-            Assert.Equal(4, As(Reader, bus => bus.Get(id)).Zoom);
+            Assert.Equal(4, TestData.As(Reader, Bus, bus => bus.Get(id)).Zoom);
 
-            As(Admin, bus => bus.TryDelete(id));
+            TestData.As(Admin, Bus, bus => bus.TryDelete(id));
             Assert.Equal(before, MapsCurrent());
             Assert.Equal(0, MapId(name));
 
-            As(Admin, bus => bus.TryDelete(id));
+            TestData.As(Admin, Bus, bus => bus.TryDelete(id));
             Assert.Equal(before, MapsCurrent());
         }
 
@@ -150,18 +117,18 @@ namespace Telnenia.Norrevan.Tests
             int id = NewMap(name, Reader.Id);
             int before = MapsCurrent();
 
-            As(Admin, bus => bus.TryCopy(id));
+            TestData.As(Admin, Bus, bus => bus.TryCopy(id));
 
             int copy = MapId(name + " (Copiado em " + DateTime.Today.ToString("yyyy-MM-dd") + ")");
             Assert.NotEqual(0, copy);
             Assert.Equal(before + 1, MapsCurrent());
-            ScenarioDTO map = As(Reader, bus => bus.Get(copy));
+            ScenarioDTO map = TestData.As(Reader, Bus, bus => bus.Get(copy));
             Assert.Equal("nome", map.LayerList.Single(l => l.FeatureId == 7).Columns.Single().Name);
             Assert.Single(map.MapServiceLayers);
             Assert.Single(map.MapServiceLayerFolders);
             Assert.False(map.Published);
 
-            As(Admin, bus => bus.TryDelete(copy));
+            TestData.As(Admin, Bus, bus => bus.TryDelete(copy));
         }
 
         [Fact]
@@ -170,14 +137,14 @@ namespace Telnenia.Norrevan.Tests
             int id = NewMap(TestData.NewLogin(), Reader.Id);
             string name = TestData.NewLogin();
 
-            As(Admin, bus => bus.TryUpdate(new ScenarioDTO { Id = id, Name = name, Zoom = 8, Lng = "-51.2", Lat = "-30.0", Permissions = new List<PermissionSTO> { new PermissionSTO { User = Reader.Id } } }));
-            ScenarioDTO map = As(Reader, bus => bus.Get(id));
+            TestData.As(Admin, Bus, bus => bus.TryUpdate(new ScenarioDTO { Id = id, Name = name, Zoom = 8, Lng = "-51.2", Lat = "-30.0", Permissions = new List<PermissionSTO> { new PermissionSTO { User = Reader.Id } } }));
+            ScenarioDTO map = TestData.As(Reader, Bus, bus => bus.Get(id));
             Assert.Equal(name, map.Name);
             Assert.Equal(8, map.Zoom);
             Assert.Equal("-51.2", map.Lng);
 
-            As(Admin, bus => bus.TryRecenter(id, 12, "-47.9", "-15.8"));
-            map = As(Reader, bus => bus.Get(id));
+            TestData.As(Admin, Bus, bus => bus.TryRecenter(id, 12, "-47.9", "-15.8"));
+            map = TestData.As(Reader, Bus, bus => bus.Get(id));
             Assert.Equal(name, map.Name);
             Assert.Equal(12, map.Zoom);
             Assert.Equal("-47.9", map.Lng);
@@ -189,17 +156,17 @@ namespace Telnenia.Norrevan.Tests
         {
             int id = NewMap(TestData.NewLogin());
 
-            long key = As(Admin, bus => bus.TryPublishScenario(id));
+            long key = TestData.As(Admin, Bus, bus => bus.TryPublishScenario(id));
             Assert.InRange(key, 1L, (1L << 53) - 1);
-            WebMapDTO webMap = As(Admin, bus => bus.GetWebMapByKey(key));
+            WebMapDTO webMap = TestData.As(Admin, Bus, bus => bus.GetWebMapByKey(key));
             Assert.Equal(id, webMap.Scenario);
             Assert.Equal(42, webMap.ClientId);
-            Assert.True(As(Admin, bus => bus.IsPublic(id)));
+            Assert.True(TestData.As(Admin, Bus, bus => bus.IsPublic(id)));
 
-            As(Admin, bus => bus.TryUnPublishScenario(key));
-            Assert.False(As(Admin, bus => bus.IsPublic(id)));
-            Assert.False(As(Admin, bus => bus.Get(id)).Published);
-            Assert.Equal("GC_SCENARIO_NOT_FOUND", Error(Admin, bus => bus.GetWebMapByKey(key)));
+            TestData.As(Admin, Bus, bus => bus.TryUnPublishScenario(key));
+            Assert.False(TestData.As(Admin, Bus, bus => bus.IsPublic(id)));
+            Assert.False(TestData.As(Admin, Bus, bus => bus.Get(id)).Published);
+            Assert.Equal("GC_SCENARIO_NOT_FOUND", TestData.Error(Admin, Bus, bus => bus.GetWebMapByKey(key)));
         }
     }
 }

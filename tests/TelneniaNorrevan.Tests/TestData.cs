@@ -1,10 +1,14 @@
 using System;
+using System.Linq;
+using System.Web;
 using Npgsql;
 using Telnenia.Norrevan.Api.Extension;
+using Telnenia.Norrevan.Api.Extension.ValidationModule;
 using Telnenia.Norrevan.Api.Model.ClientModule.Entities;
 using Telnenia.Norrevan.Api.Model.DataModule;
 using Telnenia.Norrevan.Api.Model.UserModule.Business;
 using Telnenia.Norrevan.Api.Model.UserModule.Entities;
+using Xunit;
 
 // The factories and maps are registered once per process, as at the API's start, not by parallel classes.
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -65,6 +69,35 @@ namespace Telnenia.Norrevan.Tests
                 new SystemRepository().Save(user);
                 return user;
             }
+        }
+
+        /// <summary>
+        /// Runs the job, in a request of its own signed in as the user, on the bus made for the user.
+        /// </summary>
+        public static T As<TBus, T>(User user, Func<User, TBus> bus, Func<TBus, T> job)
+        {
+            using (new RequestContext())
+            {
+                HttpContext.Current.User = new NorrevanPrincipal(new SystemRepository().Get<User>(user.Id));
+                return job(bus(user));
+            }
+        }
+
+        public static void As<TBus>(User user, Func<User, TBus> bus, Action<TBus> job)
+        {
+            As(user, bus, b => { job(b); return 0; });
+        }
+
+        /// <summary>
+        /// The first error code of a job that must throw, as the InvalidRequestFilter would answer it.
+        /// </summary>
+        public static string Error<TBus>(User user, Func<User, TBus> bus, Action<TBus> job)
+        {
+            return As(user, bus, b =>
+            {
+                Assert.ThrowsAny<Exception>(() => job(b));
+                return Validation.Errors.First().Code;
+            });
         }
 
         public static object Scalar(string sql, params NpgsqlParameter[] parameters)

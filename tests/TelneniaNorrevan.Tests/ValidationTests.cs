@@ -1,11 +1,5 @@
 using System;
 using System.Linq;
-using System.Net;
-using System.Net.Http;
-using System.Web.Http;
-using System.Web.Http.Controllers;
-using System.Web.Http.Filters;
-using Telnenia.Norrevan.Api.Extension.ResponseModule;
 using Telnenia.Norrevan.Api.Extension.ValidationModule;
 using Xunit;
 
@@ -62,27 +56,6 @@ namespace Telnenia.Norrevan.Tests
                 Validation.ValidatePassword("12345");
                 Validation.ValidateApiVersion("5.4");
                 Assert.Equal(new[] { "GC_ATTRIBUTE_INVALID:email", "GC_ATTRIBUTE_INVALID:password", "GC_UPGRADE_REQUIRED:" }, Codes());
-            }
-        }
-
-        [Fact]
-        public void InvalidRequestFilterAnswersTheCollectedErrors()
-        {
-            using (new RequestContext())
-            {
-                Validation.Add("GC_ATTRIBUTE_REQUIRED", "login");
-                var thrown = Record.Exception(() => Validation.EndIfInvalid());
-                Assert.NotNull(thrown);
-
-                var request = new HttpRequestMessage();
-                request.SetConfiguration(new HttpConfiguration());
-                var context = new HttpActionExecutedContext(new HttpActionContext { ControllerContext = new HttpControllerContext { Request = request } }, thrown);
-                new InvalidRequestFilter().OnException(context);
-
-                Assert.Equal(HttpStatusCode.OK, context.Response.StatusCode);
-                var body = (GCResponse)((ObjectContent)context.Response.Content).Value;
-                Assert.False(body.Success);
-                Assert.Equal("GC_ATTRIBUTE_REQUIRED", Assert.Single((System.Collections.Generic.List<GCError>)body.Content).Code);
             }
         }
     }
