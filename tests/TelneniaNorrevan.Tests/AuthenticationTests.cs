@@ -175,6 +175,13 @@ namespace Telnenia.Norrevan.Tests
             using (new RequestContext())
             {
                 Assert.False(new AuthenticationBus().ValidateCode(code));
+                new AuthenticationBus().ForgotPassword(user.Login);
+            }
+            var oldCode = (string)TestData.Scalar("UPDATE norrevan.resetpasswordrequests SET expireddate = now() - interval '1 day' WHERE userid = @id AND NOT expired RETURNING code", new NpgsqlParameter("id", user.Id));
+            using (new RequestContext())
+            {
+                Assert.False(new AuthenticationBus().ValidateCode(oldCode));
+                Assert.False(new AuthenticationBus().ResetPassword(oldCode, "outrasenha"));
             }
         }
 

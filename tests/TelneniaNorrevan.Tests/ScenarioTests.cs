@@ -161,6 +161,8 @@ namespace Telnenia.Norrevan.Tests
             WebMapDTO webMap = TestData.As(Admin, Bus, bus => bus.GetWebMapByKey(key));
             Assert.Equal(id, webMap.Scenario);
             Assert.Equal(42, webMap.ClientId);
+            User otherAdmin = TestData.CreateUser(TestData.CreateClient(), "admin");
+            TestData.As(otherAdmin, Bus, bus => bus.TryUnPublishScenario(key));
             Assert.True(TestData.As(Admin, Bus, bus => bus.IsPublic(id)));
 
             TestData.As(Admin, Bus, bus => bus.TryUnPublishScenario(key));

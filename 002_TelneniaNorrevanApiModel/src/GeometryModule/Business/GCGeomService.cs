@@ -1171,8 +1171,9 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
                             sb.Append(coord[i + 1]);
                             sb.Append(",");
                         }
-                        sb = sb.Remove(sb.Length - 1, 1);
                     }
+                    // Parts follow each other in one line, so only the last comma is removed.
+                    sb = sb.Remove(sb.Length - 1, 1);
                     sb.Append(")");
                     break;
             }

@@ -1,5 +1,4 @@
 using FluentNHibernate.Mapping;
-using NpgsqlTypes;
 using Telnenia.Norrevan.Api.Extension.GeometryModule;
 
 namespace Telnenia.Norrevan.Api.Model.GeometryModule.Entities
@@ -20,7 +19,7 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Entities
         {
             Table("areas");
             Id(x => x.Id);
-            Map(x => x.Geom).Column("the_geom").CustomType<NpgsqlDbType>();
+            Map(x => x.Geom).Formula("ST_AsText(the_geom)");
         }
     }
 

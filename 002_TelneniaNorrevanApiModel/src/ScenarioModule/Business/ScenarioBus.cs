@@ -273,7 +273,7 @@ namespace Telnenia.Norrevan.Api.Model.ScenarioModule.Business
                 Validation.Add("GC_USER_NOT_AUTHORIZED");
             Validation.EndIfInvalid();
 
-            WebMap map = _systemRepository.List<WebMap>().FirstOrDefault(x => x.Key == key);
+            WebMap map = _systemRepository.List<WebMap>().FirstOrDefault(x => x.Key == key && x.Client.Id == _repository.ClientId);
 
             // An unknown key is a no-op.
             if (map != null)

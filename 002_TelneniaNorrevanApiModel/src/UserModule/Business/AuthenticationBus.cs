@@ -153,6 +153,7 @@ namespace Telnenia.Norrevan.Api.Model.UserModule.Business
 				{
 					User = user,
 					RequestDate = DateTime.Now,
+					ExpiredDate = DateTime.Now.AddDays(1),
 					Code = CryptoUtils.CreatePassword(20),
 					Expired = false
 				};
@@ -164,14 +165,14 @@ namespace Telnenia.Norrevan.Api.Model.UserModule.Business
 
 		public bool ValidateCode(string code)
 		{
-			var reset = _repository.List<ResetPasswordRequest>().FirstOrDefault(x => x.Code == code && !x.Expired);
+			var reset = _repository.List<ResetPasswordRequest>().FirstOrDefault(x => x.Code == code && !x.Expired && x.ExpiredDate > DateTime.Now);
 
 			return reset != null;
 		}
 
 		public bool ResetPassword(string code, string password)
 		{
-			var reset = _repository.List<ResetPasswordRequest>().FirstOrDefault(x => x.Code == code && !x.Expired);
+			var reset = _repository.List<ResetPasswordRequest>().FirstOrDefault(x => x.Code == code && !x.Expired && x.ExpiredDate > DateTime.Now);
 			var result = false;
 
 			if (reset != null && !reset.Expired)
