@@ -62,6 +62,16 @@ namespace Telnenia.Norrevan.Api.Extension //Colocado manualmente o namespace
             return WebConfigurationManager.AppSettings["AWSSecretKey"];
         }
 
+        public static String GetAWSFilesAccessKey()
+        {
+            return WebConfigurationManager.AppSettings["AWSFilesAccessKey"];
+        }
+
+        public static String GetAWSFilesSecretKey()
+        {
+            return WebConfigurationManager.AppSettings["AWSFilesSecretKey"];
+        }
+
         public static string GetConnectionStringKey()
         {
             return IsDevelopmentMode() ? "sistema-dev" : "sistema";

@@ -232,6 +232,18 @@ namespace Telnenia.Norrevan.Tests
                 repository.Get<User>(user.Id).UserDescription = "gravado";
             }
             Assert.Equal("gravado", TestData.Scalar("SELECT userdescription FROM norrevan.users WHERE id = @id", new NpgsqlParameter("id", user.Id)));
+
+            var other = TestData.CreateUser(TestData.CreateClient());
+            using (new RequestContext())
+            {
+                new SystemRepository().Get<User>(user.Id).Login = other.Login;
+                new ClientRepository(42);
+                var system = SessionProvider.GetSession("norrevan");
+                var client = SessionProvider.GetSession("gcclient42");
+                Assert.ThrowsAny<Exception>(() => SessionProvider.CloseSessions());
+                Assert.False(system.IsOpen);
+                Assert.False(client.IsOpen);
+            }
         }
     }
 }

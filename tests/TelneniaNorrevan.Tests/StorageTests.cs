@@ -13,6 +13,11 @@ namespace Telnenia.Norrevan.Tests
             {
                 DeleteFile(key);
             }
+
+            public string Create(Stream file)
+            {
+                return CreateFile(file);
+            }
         }
 
         [Fact]
@@ -27,6 +32,20 @@ namespace Telnenia.Norrevan.Tests
                 Assert.Equal("antigo", System.Text.Encoding.UTF8.GetString(new AmazonAWSManager().GetFile(key).ToArray()));
                 new Storage().Delete(key);
                 Assert.False(File.Exists("/var/tmp/norrevan-storage/norrevan-dev/" + key));
+            }
+        }
+
+        [Fact]
+        public void CreatedFileIsReadAndDeletedByItsKey()
+        {
+            using (new RequestContext())
+            {
+                var storage = new Storage();
+                var key = storage.Create(new MemoryStream(new byte[] { 1, 2, 3 }));
+
+                Assert.Equal(new byte[] { 1, 2, 3 }, storage.GetFile(key).ToArray());
+                storage.Delete(key);
+                Assert.Throws<Amazon.S3.AmazonS3Exception>(() => storage.GetFile(key));
             }
         }
     }

@@ -39,6 +39,8 @@ namespace Telnenia.Norrevan.Tests
                     Validation.ValidateLogin(login);
                     Assert.Equal(new[] { "GC_ATTRIBUTE_INVALID:login" }, Codes());
                 }
+                Assert.True(Validation.IsWebmapLogin("webmap12"));
+                Assert.False(Validation.IsWebmapLogin("webmail12"));
             }
         }
 

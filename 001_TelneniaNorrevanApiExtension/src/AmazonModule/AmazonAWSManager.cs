@@ -50,7 +50,7 @@ namespace Telnenia.Norrevan.Api.Extension.AmazonModule
 
         protected virtual string GetStorageName()
         {
-            return _bucketName;
+            return GetStorageName(GetAWSUser());
         }
 
         protected virtual string GetAWSUser()
@@ -97,8 +97,8 @@ namespace Telnenia.Norrevan.Api.Extension.AmazonModule
         private AmazonS3 CreateS3Client(string s3Key = "/")
         {
             //Para arquivos norrevan, a conta é a mesma de todos os ambientes
-            string awsKey = "YOUR_AWS_ACCESS_KEY";
-            string awsSecret = "YOUR_AWS_SECRET_KEY";
+            string awsKey = EnvironmentSettings.GetAWSFilesAccessKey();
+            string awsSecret = EnvironmentSettings.GetAWSFilesSecretKey();
 
             //Para arquivos de limite, a conta depende do ambiente
             if ( !s3Key.Contains("/") )  //Se não tiver "/" é arquivo antigo, guarda no antigo Storage
@@ -151,8 +151,8 @@ namespace Telnenia.Norrevan.Api.Extension.AmazonModule
                     Key = s3Key
                 };
 
-                var response = client.GetObject(request);
-                response.ResponseStream.CopyTo(file);
+                using (var response = client.GetObject(request))
+                    response.ResponseStream.CopyTo(file);
             }
 
             return file;
@@ -168,7 +168,7 @@ namespace Telnenia.Norrevan.Api.Extension.AmazonModule
             {
                 var responseHeaders = new ResponseHeaderOverrides()
                 {
-                    ContentDisposition = string.Format("attachment; filename={0}", name),
+                    ContentDisposition = string.Format("attachment; filename=\"{0}\"", name),
                     ContentType = mimeType
                 };
 

@@ -75,8 +75,8 @@ namespace Telnenia.Norrevan.Api.Extension.DataModule
 
         /// <summary>
         /// Meant to run at the end of a request. If any commit or close fails, every still-active
-        /// transaction is rolled back and the error rethrown; sessions already committed stay
-        /// committed and the dictionary is not cleared.
+        /// transaction is rolled back, every session closed and the error rethrown; sessions
+        /// already committed stay committed.
         /// </summary>
         public static void CloseSessions()
         {
@@ -92,6 +92,9 @@ namespace Telnenia.Norrevan.Api.Extension.DataModule
                 catch (Exception)
                 {
                     SessionProvider.RollbackTransactions();
+                    foreach (var session in _sessions.Values)
+                        session.Dispose();
+                    _sessions.Clear();
                     throw;
                 }
             }

@@ -99,8 +99,8 @@ namespace Telnenia.Norrevan.Api.Extension.ValidationModule
 
     public static bool IsWebmapLogin(string login)
     {
-      // Only "webmail" followed by digits matches, e.g. "webmail12".
-      Regex reg = new Regex(@"^webmail[0-9]*$");
+      // Only "webmap" followed by digits matches, e.g. "webmap12".
+      Regex reg = new Regex(@"^webmap[0-9]*$");
       return reg.Match(login).Success;
     }
 

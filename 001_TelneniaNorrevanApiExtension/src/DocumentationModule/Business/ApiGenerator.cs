@@ -66,7 +66,7 @@ namespace Telnenia.Norrevan.Api.Extension.DocumentationModule.Business
                 action.Parameters.Add(callback);
 
                 // Obter parametro de POST
-                action.PostParameter = action.Parameters.Where(p => !IsPrimitive(p.Tipo)).Select(p => p.Nome).FirstOrDefault();
+                action.PostParameter = action.Parameters.Where(p => p.Tipo != null && !IsPrimitive(p.Tipo)).Select(p => p.Nome).FirstOrDefault();
                 if (action.PostParameter == null)
                     action.PostParameter = "''";
 
@@ -88,9 +88,11 @@ namespace Telnenia.Norrevan.Api.Extension.DocumentationModule.Business
             // Obtem o tipo base
             var t = type;
             // Generic types are described by their first type argument, so Nullable<int> gives "0"
-            // and List<Foo> gives an example of Foo.
+            // and List<Foo> gives an example of Foo; arrays by their element type.
             if (type.IsGenericType)
                 t = type.GetGenericArguments()[0];
+            else if (type.IsArray)
+                t = type.GetElementType();
 
             // Compara os tipos
             if (t == typeof(string))
@@ -105,10 +107,10 @@ namespace Telnenia.Norrevan.Api.Extension.DocumentationModule.Business
             if (t == typeof(bool))
                 return "false";
 
-            // Tested on the original type, so a generic collection becomes a one-element array of
-            // its item example; strings are caught earlier.
+            // Tested on the original type, so a generic collection or an array becomes a one-element
+            // array of its item example, and any other collection of {}; strings are caught earlier.
             if (typeof(System.Collections.IEnumerable).IsAssignableFrom(type))
-                return "[" + GerarExemplo(t) + "]";
+                return "[" + (t != type ? GerarExemplo(t) : "{}") + "]";
 
             var sb = new StringBuilder();
             sb.Append("{");
