@@ -308,6 +308,8 @@ namespace Telnenia.Norrevan.PhotoView2
             }
             catch (Exception ex)
             {
+                // The previous video's route must not move the marker.
+                _coordinates = null;
                 Console.WriteLine(ex.Message);
             }
         }

@@ -91,17 +91,16 @@ namespace Telnenia.Norrevan.PhotoView2.Windows
                     GrupoCampos.Visibility = Visibility.Collapsed;
                     RaiseEvent(new RoutedEventArgs(AtributesControlEnabledEvent, false));
                     break;
-                // The PGV point shows the fields but raises no event, so the enabled state last
-                // raised stays in effect.
                 case 1:
                     GrupoCampos.Visibility = Visibility.Visible;
                     LabelNome.Content = "Nome:";
+                    RaiseEvent(new RoutedEventArgs(AtributesControlEnabledEvent, true));
                     break;
                 case 2:
                     GrupoCampos.Visibility = Visibility.Visible;
                     LabelNome.Content = "Inscrição:";
-                    // Only the property point raises true. The flag still stays false, so a
-                    // listener must read the event source and not IsReadyToSendData.
+                    // Both points raise true. The flag still stays false, so a listener must read
+                    // the event source and not IsReadyToSendData.
                     RaiseEvent(new RoutedEventArgs(AtributesControlEnabledEvent, true));
                     break;
             }

@@ -140,6 +140,7 @@ namespace Telnenia.Norrevan.PhotoView2.Windows
                     //terrenos baldios
                     labelDados.IsEnabled = false;
                     comboDados.IsEnabled = false;
+                    comboDados.SelectedIndex = 0;
                     // Waste ground needs no sub-item, so it is ready at once.
                     IsReadyToSendData = true;
 
@@ -147,11 +148,8 @@ namespace Telnenia.Norrevan.PhotoView2.Windows
                     break;
             }
 
-            // Runs after the switch, including for case 5. Case 5 keeps comboDados' previous
-            // ItemsSource, so when that list's index was not already 0,
-            // ComboDados_OnSelectionChanged fires and resets IsReadyToSendData to false and raises
-            // false. When the index is already 0, nothing fires and the true values set in case 5
-            // stay.
+            // Runs after the switch. Case 5 keeps comboDados' previous ItemsSource but has already
+            // reset its index to 0 before setting the true values, so nothing fires here for it.
             comboDados.SelectedIndex = 0;
         }
 

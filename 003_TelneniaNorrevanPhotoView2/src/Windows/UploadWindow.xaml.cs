@@ -295,12 +295,12 @@ namespace Telnenia.Norrevan.PhotoView2.Windows
             //verificar se o campo banco de dados esta preenchido
             if (_controlZalvonor != null)
             {
-                _controlZalvonor.comboDados.IsEnabled = false;
                 if (!_controlZalvonor.IsReadyToSendData)
                 {
                     System.Windows.MessageBox.Show("Existe uma opção não selecionada. Tente novamente.");
                     return;
                 }
+                _controlZalvonor.comboDados.IsEnabled = false;
 
             }
 
