@@ -277,7 +277,11 @@ namespace Telnenia.Norrevan.Sync.Lib
 
 		public static async Task<SessionInfo> GetStandAloneSessionInfo(string login, string password)
 		{
-			SessionInfo sessionInfo = await Authenticate(login, password, new HttpClient());
+			SessionInfo sessionInfo;
+			using (var httpClient = new HttpClient())
+			{
+				sessionInfo = await Authenticate(login, password, httpClient);
+			}
 			Logoff(sessionInfo.SessionId);
 			return sessionInfo;
 		}
@@ -322,7 +326,14 @@ namespace Telnenia.Norrevan.Sync.Lib
 		private async static void Logoff(string sessionId)
 		{
 			string url = EnvironmentSettings.GetApiServerUrl() + "/api/Authentication/Logoff?session=" + sessionId;
-			await PostAsync(client, url, null);
+			try
+			{
+				await PostAsync(client, url, null);
+			}
+			catch (Exception)
+			{
+				// Nothing awaits a logoff, so a failed one is let go; the session expires by itself.
+			}
 		}
 
 		#endregion
@@ -631,18 +642,19 @@ namespace Telnenia.Norrevan.Sync.Lib
 			string json = await GetAsync(client, url);
 			url = JsonConvert.DeserializeObject(json, jsonSettings).ToString();
 
-			HttpClient httpClient = new HttpClient();
-
-			httpClient.Timeout = new TimeSpan(1, 0, 0);
-			HttpResponseMessage response = await TryGetAsync(httpClient, url);
-			if (response.IsSuccessStatusCode)
+			using (HttpClient httpClient = new HttpClient())
 			{
-				Stream stream = await response.Content.ReadAsStreamAsync();
-				return stream;
-			}
-			else
-			{
-				throw new WebAPIException(await GetResponseErrorMessage(response), new RequestData(url, RequestDataType.GET, null));
+				httpClient.Timeout = new TimeSpan(1, 0, 0);
+				HttpResponseMessage response = await TryGetAsync(httpClient, url);
+				if (response.IsSuccessStatusCode)
+				{
+					Stream stream = await response.Content.ReadAsStreamAsync();
+					return stream;
+				}
+				else
+				{
+					throw new WebAPIException(await GetResponseErrorMessage(response), new RequestData(url, RequestDataType.GET, null));
+				}
 			}
 		}
 
@@ -692,6 +704,15 @@ namespace Telnenia.Norrevan.Sync.Lib
 			multiContent.Add(newportaitImage, "image", filename + ".jpg");
 
 			var response = await client.PostAsync(url, multiContent);
+			if (!response.IsSuccessStatusCode)
+			{
+				throw new WebAPIException(await GetResponseErrorMessage(response), new RequestData(url, RequestDataType.POST, null));
+			}
+			var answer = JsonConvert.DeserializeObject<GCResponse>(await response.Content.ReadAsStringAsync(), jsonSettings);
+			if (!answer.Success)
+			{
+				throw new WebAPIException(GetGCErrorMessage(answer.Content.ToString()), new RequestData(url, RequestDataType.POST, null));
+			}
 			var ret = "OK";
 			return ret;
 		}

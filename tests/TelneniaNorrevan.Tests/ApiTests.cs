@@ -98,6 +98,10 @@ namespace Telnenia.Norrevan.Tests
             {
                 Assert.Equal(bytes, new StorageTests.Storage().GetFile(key).ToArray());
             }
+
+            TestData.Scalar("UPDATE norrevan.sessions SET expires = now() - interval '1 day' WHERE userlogin = @l", new NpgsqlParameter("l", user.Login));
+            var refused = Assert.Throws<AggregateException>(() => SyncManager.UploadPhoto(ids, file, "foto2").Result);
+            Assert.Equal("GC_USER_NOT_AUTHORIZED", refused.InnerException.Message);
         }
 
         [Fact]
