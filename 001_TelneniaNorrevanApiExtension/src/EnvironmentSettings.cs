@@ -31,8 +31,8 @@ namespace Telnenia.Norrevan.Api.Extension //Colocado manualmente o namespace
 
         public static String GetApiServerUrl()
         {
-            var appServerKey = IsDevelopmentMode() ? "ApiServer-dev" : "ApiServer";
-            return WebConfigurationManager.AppSettings[appServerKey];
+            var apiServerKey = IsDevelopmentMode() ? "ApiServer-dev" : "ApiServer";
+            return WebConfigurationManager.AppSettings[apiServerKey];
         }
 
         public static String GetPortalServerUrl()

@@ -21,12 +21,11 @@ namespace Telnenia.Norrevan.Api.Extension.AsposeModule
             if (e.FieldValue == null || !(e.FieldValue is Byte[]))
             {
                 // Anything other than a byte array gives an empty stream.
-                e.ImageStream = new System.IO.MemoryStream();
+                e.ImageStream = new MemoryStream();
             }
             else
             {
-                var stream = new MemoryStream((Byte[])e.FieldValue);
-                e.ImageStream = stream;
+                e.ImageStream = new MemoryStream((Byte[])e.FieldValue);
             }
         }
     }

@@ -235,8 +235,8 @@ namespace Telnenia.Norrevan.Api.Extension.AsposeModule
             string[] dezenas = new string[] { "", " e dez", " e vinte", " e trinta", " e quarenta", " e cinquenta", " e sessenta", " e setenta", " e oitenta", " e noventa" };
             string[] centenas = new string[] { "", " e cento", " e duzentos", " e trezentos", " e quatrocentos", " e quinhentos", " e seiscentos", " e setecentos", " e oitocentos", " e novecentos" };
 
-            string[] singularCategoria = new string[] { " bilhões", " milhões", " mil", "" };
-            string[] pluralCategoria = new string[] { " bilhão", " milhão", " mil", "" };
+            string[] pluralCategoria = new string[] { " bilhões", " milhões", " mil", "" };
+            string[] singularCategoria = new string[] { " bilhão", " milhão", " mil", "" };
             
             string[] pluralFracao = new string[] { " décimos", " centésimos", " milésimos", " décimos de milésimos", " centésimos de milésimos", " milionésimos", " décimos de milionésimos", " centésimos de milionésimos", " bilionésimos", " décimos de bilionésimos", " centésimos de bilionésimos", " trilionésimos" };
             string[] singularFracao = new string[] { " décimo", " centésimo", " milésimo", " décimo de milésimo", " centésimo de milésimo", " milionésimo", " décimo de milionésimo", " centésimo de milionésimo", " bilionésimo", " décimo de bilionésimo", " centésimo de bilionésimo", " trilionésimo" };
@@ -287,9 +287,9 @@ namespace Telnenia.Norrevan.Api.Extension.AsposeModule
                         }
 
                         if (int.Parse(text) > 1)
-                            aux_texto += singularCategoria[i];
-                        else
                             aux_texto += pluralCategoria[i];
+                        else
+                            aux_texto += singularCategoria[i];
 
                         // Each fragment begins with " e"; later groups have it trimmed and are
                         // joined with a comma.

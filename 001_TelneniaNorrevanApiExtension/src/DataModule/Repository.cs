@@ -29,7 +29,7 @@ namespace Telnenia.Norrevan.Api.Extension.DataModule
         /// </summary>
         public Repository(string schema)
         {
-            var sessionFactory = this.BuildSessionFactory(schema);
+            this.BuildSessionFactory(schema);
             this.currentSession = this.OpenSession(schema);
         }
 
@@ -113,9 +113,7 @@ namespace Telnenia.Norrevan.Api.Extension.DataModule
             if (schema == null)
                 schema = EnvironmentSettings.GetDBSchema();
 
-                var session = SessionProvider.GetSession(schema);
-
-            return session;
+            return SessionProvider.GetSession(schema);
         }
 
         protected virtual string GetClientSchema(string schema)
@@ -147,11 +145,7 @@ namespace Telnenia.Norrevan.Api.Extension.DataModule
         /// </summary>
         private static bool IsMappingOf<T>(Type type)
         {
-            var retorno = false;
-            if(!type.IsGenericType && typeof(T).IsAssignableFrom(type))
-                retorno = true;
-
-            return retorno;
+            return !type.IsGenericType && typeof(T).IsAssignableFrom(type);
         }
 
     }

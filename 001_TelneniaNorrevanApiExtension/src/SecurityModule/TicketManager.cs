@@ -38,7 +38,6 @@ namespace Telnenia.Norrevan.Api.Extension.SecurityModule
         /// </summary>
         public static FormsAuthenticationTicket ObterTicket()
         {
-            FormsAuthenticationTicket ticket = null;
             var cookie = HttpContext.Current.Request.Cookies[FormsAuthentication.FormsCookieName];
             if (cookie == null)
             {
@@ -46,13 +45,12 @@ namespace Telnenia.Norrevan.Api.Extension.SecurityModule
             }
             try
             {
-                ticket = FormsAuthentication.Decrypt(cookie.Value);
+                return FormsAuthentication.Decrypt(cookie.Value);
             }
             catch (ArgumentException)
             {
                 return null;
             }
-            return ticket;
         }
     }
 }

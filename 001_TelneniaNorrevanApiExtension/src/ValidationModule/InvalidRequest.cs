@@ -35,8 +35,7 @@ namespace Telnenia.Norrevan.Api.Extension.ValidationModule
           Content = Validation.Errors,
           Success = false
         };
-        var response = context.Request.CreateResponse(System.Net.HttpStatusCode.OK, result);
-        context.Response = response;
+        context.Response = context.Request.CreateResponse(System.Net.HttpStatusCode.OK, result);
       }
       else if (context.Exception != null && context.Exception.InnerException != null && context.Exception.InnerException.Message.Contains("Failed to establish a connection to "))
       {

@@ -43,8 +43,7 @@ namespace Telnenia.Norrevan.Api.Extension.ValidationModule
 
     public static void Add(string code, string detail = null)
     {
-      GCError error = new GCError(code, detail);
-      Errors.Add(error);
+      Errors.Add(new GCError(code, detail));
     }
 
     public static void EndIfInvalid()

@@ -25,8 +25,7 @@ namespace Telnenia.Norrevan.Api.Extension.DocumentationModule.Business
 
         public DescricaoApi Get()
         {
-            var tmp = GlobalConfiguration.Configuration.Services;
-            var apiExplorer = tmp.GetApiExplorer();
+            var apiExplorer = GlobalConfiguration.Configuration.Services.GetApiExplorer();
             var descricao = new DescricaoApi();
 
             // Descobrir servidor

@@ -12,9 +12,7 @@ namespace Telnenia.Norrevan.Api.Extension.DocumentationModule.Business
     {
         public IApiExplorer Get()
         {
-            var tmp = GlobalConfiguration.Configuration.Services;
-            var apiExplorer = tmp.GetApiExplorer();
-            return apiExplorer;
+            return GlobalConfiguration.Configuration.Services.GetApiExplorer();
         }
     }
 }

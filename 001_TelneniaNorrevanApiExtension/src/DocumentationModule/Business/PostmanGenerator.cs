@@ -19,7 +19,7 @@ namespace Telnenia.Norrevan.Api.Extension.DocumentationModule.Business
 
             // Under concurrent first calls the builder may run more than once, but only one result
             // is stored and returned.
-            var cPostman = gConf.Properties.GetOrAdd("postmanCollection", k => {
+            return gConf.Properties.GetOrAdd("postmanCollection", k => {
 
                 var url = request.Url;
                 var servidor = url.Scheme + "://" + url.Host + ":" + url.Port + request.ApplicationPath;
@@ -51,8 +51,6 @@ namespace Telnenia.Norrevan.Api.Extension.DocumentationModule.Business
 
                 return colecao;
             }) as PostmanCollection;
-
-            return cPostman;
         }
     }
 }
