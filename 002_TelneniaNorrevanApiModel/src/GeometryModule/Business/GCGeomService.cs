@@ -38,12 +38,12 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
             double measure = 0;
             switch (geom.geomtype)
             {
-                case "POLYLINE":
+                case ShortCellGeom.POLYLINE:
                     if (coord != null && coord.Count > 0)
                         measure = GeomUtils.MeasureLengthUTM(coord[0]);
                     measure = (measure < 0) ? 0 : measure;
                     break;
-                case "POLYGON":
+                case ShortCellGeom.POLYGON:
                     int count = (coord != null) ? coord.Count : 0;
                     if (count > 0)
                     {
@@ -65,16 +65,16 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
         {
             NpgsqlConnection c = null;
             NpgsqlCommand cmd = null;
-            FeatureBus ft = new FeatureBus(client);
-            FeatureDTO author = ft.Get(feature);
+            FeatureBus featureBus = new FeatureBus(client);
+            FeatureDTO featureDTO = featureBus.Get(feature);
 
             string columns = "";
             // A feature with no columns leaves this list empty, and the SELECT then ends in a
             // comma before FROM.
-            int tcolumns = author.Columns.Count;
+            int tcolumns = featureDTO.Columns.Count;
             for (int i = 0; i < tcolumns; i++)
             {
-                columns += author.Columns[i].Name;
+                columns += featureDTO.Columns[i].Name;
                 if (i != tcolumns - 1)
                     columns += ",";
             }
@@ -82,17 +82,17 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
             GetGeomByIdMethodResponse ret = new GetGeomByIdMethodResponse()
             {
                 result = null,
-                feature = author.Id,
-                responsetype = author.GeomType
+                feature = featureDTO.Id,
+                responsetype = featureDTO.GeomType
             };
 
-            string sqlGetLayer = "SELECT ST_AsText(the_geom) as wkt,epochstamp,deleted," + columns + " FROM " + author.TableScheme + "." + author.TableName + " WHERE NOT deleted AND featureid = :featureid AND featurerowid = :featurerowid";
+            string sqlGetLayer = "SELECT ST_AsText(the_geom) as wkt,epochstamp,deleted," + columns + " FROM " + featureDTO.TableScheme + "." + featureDTO.TableName + " WHERE NOT deleted AND featureid = :featureid AND featurerowid = :featurerowid";
 
             try
             {
                 c = new NpgsqlConnection(GetDatabaseString());
                 cmd = new NpgsqlCommand(sqlGetLayer, c);
-                cmd.Parameters.Add(new NpgsqlParameter("featureid", author.Id));
+                cmd.Parameters.Add(new NpgsqlParameter("featureid", featureDTO.Id));
                 cmd.Parameters.Add(new NpgsqlParameter("featurerowid", geomId));
 
                 c.Open();
@@ -123,7 +123,7 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
                                 break;
                             case "wkt":
                                 cellgeom.the_geom = GeometryFromWKT.Parse(Convert.ToString(dr.GetValue(j)));
-                                cellgeom.the_geom.geomtype = author.GeomType;
+                                cellgeom.the_geom.geomtype = featureDTO.GeomType;
                                 break;
                             case "epochstamp":
                                 cellgeom.epochstamp = Convert.ToInt64(dr.GetValue(j));
@@ -300,9 +300,9 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
 
             NpgsqlConnection c = null;
             NpgsqlCommand cmd = null;
-            FeatureBus ft = new FeatureBus(client);
-            FeatureDTO author = ft.Get(feature);
-            if (author == null)
+            FeatureBus featureBus = new FeatureBus(client);
+            FeatureDTO featureDTO = featureBus.Get(feature);
+            if (featureDTO == null)
             {
                 ret.message = "Feature not found!";
                 return ret;
@@ -316,16 +316,16 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
 
             String wkt_geom = WktFromCellGeom(geom.the_geom);
 
-            String sqlCreate = "INSERT INTO " + author.TableScheme + "." + author.TableName + " (";
+            String sqlCreate = "INSERT INTO " + featureDTO.TableScheme + "." + featureDTO.TableName + " (";
 
-            int justColumns = geom.attributeNames.Count;
+            int attributeCount = geom.attributeNames.Count;
             String columns = "id";
-            String values = "nextval('" + author.TableScheme + "." + author.TableSequence + "')";
+            String values = "nextval('" + featureDTO.TableScheme + "." + featureDTO.TableSequence + "')";
             int measure = -1;
             // This skip list must match the one in the parameter loop below. Each placeholder
             // added here needs exactly one parameter there, and a reserved name sent by the client
             // would otherwise appear twice in the column list.
-            for (int j = 0; j < justColumns; j++)
+            for (int j = 0; j < attributeCount; j++)
             {
                 switch (geom.attributeNames[j].Replace("\"", ""))
                 {
@@ -361,7 +361,7 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
             // The measure is recalculated from the geometry, so a client-sent measure never
             // reaches the table. If none was sent, "measure" is appended to the caller's own
             // lists, and the parameter loop then picks it up.
-            if (geom.the_geom.geomtype != "POINT")
+            if (geom.the_geom.geomtype != ShortCellGeom.POINT)
             {
                 if (measure < 0)
                 {
@@ -381,12 +381,12 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
             }
 
             columns += ",featurerowid";
-            // featurerowid comes from author.Sequence, while id uses TableSequence. The two values
+            // featurerowid comes from featureDTO.Sequence, while id uses TableSequence. The two values
             // are independent.
-            values += ",nextval('" + author.TableScheme + "." + author.Sequence + "')";
+            values += ",nextval('" + featureDTO.TableScheme + "." + featureDTO.Sequence + "')";
 
             columns += ",featureid";
-            values += "," + author.Id;
+            values += "," + featureDTO.Id;
 
             columns += ",epochstamp";
             // Milliseconds since the Unix epoch, taken from the database clock rather than the web
@@ -452,7 +452,7 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
 
                 ret.result = Convert.ToInt32(cmd.ExecuteScalar());
                 ret.message = "OK";
-                ret.feature = author.Id;
+                ret.feature = featureDTO.Id;
             }
             catch (Exception ex)
             {
@@ -501,10 +501,10 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
 
             NpgsqlConnection c = null;
             NpgsqlCommand cmd = null;
-            FeatureBus ft = new FeatureBus(client);
-            FeatureDTO author = ft.Get(feature);
+            FeatureBus featureBus = new FeatureBus(client);
+            FeatureDTO featureDTO = featureBus.Get(feature);
             string wkt_geom = "";
-            if (author != null)
+            if (featureDTO != null)
             {
                 if (HasInvalidColumnName(geom.attributeNames))
                 {
@@ -513,15 +513,15 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
                 }
 
                 //setando epochstamp
-                string sqlUpdate = "SET datestyle = 'ISO, DMY';UPDATE " + author.TableScheme + "." + author.TableName + " SET ";
+                string sqlUpdate = "SET datestyle = 'ISO, DMY';UPDATE " + featureDTO.TableScheme + "." + featureDTO.TableName + " SET ";
                 sqlUpdate += "epochstamp = (EXTRACT(EPOCH FROM CURRENT_TIMESTAMP)*1000),";
                 sqlUpdate += "deleted = false,";
 
                 //criando colunas
-                int justColumns = geom.attributeNames.Count;
+                int attributeCount = geom.attributeNames.Count;
                 String columns = "";
                 int measure = -1;
-                for (int j = 0; j < justColumns; j++)
+                for (int j = 0; j < attributeCount; j++)
                 {
                     switch (geom.attributeNames[j].Replace("\"", ""))
                     {
@@ -546,7 +546,7 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
                     columns += "," + geom.attributeNames[j].Replace("\"", "") + " = :" + geom.attributeNames[j].Replace("\"", "");
                 }
 
-                if (!onlyAttributes && geom.the_geom.geomtype != "POINT")
+                if (!onlyAttributes && geom.the_geom.geomtype != ShortCellGeom.POINT)
                 {
                     if (measure < 0)
                     {
@@ -628,7 +628,7 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
                         cmd.Parameters.Add(new NpgsqlParameter("the_geom", wkt_geom));
                     }
                     cmd.Parameters.Add(new NpgsqlParameter("featurerowid", Convert.ToInt32(geom.id)));
-                    cmd.Parameters.Add(new NpgsqlParameter("featureid", author.Id));
+                    cmd.Parameters.Add(new NpgsqlParameter("featureid", featureDTO.Id));
 
                     c.Open();
 
@@ -640,7 +640,7 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
                     // On success result holds the row id from the request, not the featureid
                     // returned by RETURNING.
                     ret.result = Convert.ToInt32(geom.id);
-                    ret.feature = author.Id;
+                    ret.feature = featureDTO.Id;
 
                 }
                 catch (Exception ex)
@@ -693,11 +693,11 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
 
             NpgsqlConnection c = null;
             NpgsqlCommand cmd = null;
-            FeatureBus ft = new FeatureBus(client);
-            FeatureDTO author = ft.Get(feature);
-            if (author != null)
+            FeatureBus featureBus = new FeatureBus(client);
+            FeatureDTO featureDTO = featureBus.Get(feature);
+            if (featureDTO != null)
             {
-                string sqlUpdate = "UPDATE " + author.TableScheme + "." + author.TableName + " SET epochstamp = (EXTRACT(EPOCH FROM CURRENT_TIMESTAMP)*1000), deleted = true WHERE featureid = :featureid AND featurerowid = :featurerowid RETURNING featurerowid";
+                string sqlUpdate = "UPDATE " + featureDTO.TableScheme + "." + featureDTO.TableName + " SET epochstamp = (EXTRACT(EPOCH FROM CURRENT_TIMESTAMP)*1000), deleted = true WHERE featureid = :featureid AND featurerowid = :featurerowid RETURNING featurerowid";
 
                 try
                 {
@@ -711,7 +711,7 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
                     ret.result = Convert.ToInt32(cmd.ExecuteScalar());
 
                     ret.message = (ret.result == 0) ? "ID NOT FOUND!" : "OK";
-                    ret.feature = author.Id;
+                    ret.feature = featureDTO.Id;
                 }
                 catch (Exception ex)
                 {
@@ -741,8 +741,8 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
             BasicMethodResponse ret = new BasicMethodResponse();
             NpgsqlConnection c = null;
             NpgsqlCommand cmd = null;
-            FeatureBus ft = new FeatureBus(client);
-            FeatureDTO author = ft.Get(feature1);
+            FeatureBus featureBus = new FeatureBus(client);
+            FeatureDTO featureDTO = featureBus.Get(feature1);
 
             bool intersect = CheckAreasIntersection(area1, area2, feature1, feature2, client);
 
@@ -756,10 +756,9 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
 
             ShortCellData cellResult = GetUnionArea(area1, area2, feature1, feature2, client).items[0];
 
-            String geomResult = "";
-            String sqlUpdate = "UPDATE " + author.TableScheme + "." + author.TableName + " SET the_geom = ST_GeomFromText(:the_geom,4326),measure = :measure,epochstamp = (EXTRACT(EPOCH FROM CURRENT_TIMESTAMP)*1000) WHERE featureid = :featureid AND featurerowid = :featurerowid RETURNING featurerowid";
+            String sqlUpdate = "UPDATE " + featureDTO.TableScheme + "." + featureDTO.TableName + " SET the_geom = ST_GeomFromText(:the_geom,4326),measure = :measure,epochstamp = (EXTRACT(EPOCH FROM CURRENT_TIMESTAMP)*1000) WHERE featureid = :featureid AND featurerowid = :featurerowid RETURNING featurerowid";
 
-            geomResult = WktFromCellGeom(cellResult.the_geom);
+            String geomResult = WktFromCellGeom(cellResult.the_geom);
             double measure = CalculateMeasure(cellResult.the_geom);
 
             try
@@ -769,7 +768,7 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
 
                 cmd.Parameters.Add(new NpgsqlParameter("the_geom", geomResult));
                 cmd.Parameters.Add(new NpgsqlParameter("measure", measure));
-                cmd.Parameters.Add(new NpgsqlParameter("featureid", author.Id));
+                cmd.Parameters.Add(new NpgsqlParameter("featureid", featureDTO.Id));
                 cmd.Parameters.Add(new NpgsqlParameter("featurerowid", area1));
 
                 c.Open();
@@ -784,7 +783,7 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
                     ret.message = "OK";
                     DeleteGeom(area2, feature2, client);
                 }
-                ret.feature = author.Id;
+                ret.feature = featureDTO.Id;
             }
             catch (Exception ex)
             {
@@ -806,15 +805,15 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
             NpgsqlConnection c = null;
             NpgsqlCommand cmd = null;
             bool intersect = false;
-            FeatureBus bus = new FeatureBus(client);
+            FeatureBus featureBus = new FeatureBus(client);
 
-            FeatureDTO author1 = bus.Get(feature1);
-            FeatureDTO author2 = bus.Get(feature2);
+            FeatureDTO featureDTO1 = featureBus.Get(feature1);
+            FeatureDTO featureDTO2 = featureBus.Get(feature2);
 
-            string layer1 = author1.TableScheme + "." + author1.TableName;
-            string layer2 = author2.TableScheme + "." + author2.TableName;
+            string table1 = featureDTO1.TableScheme + "." + featureDTO1.TableName;
+            string table2 = featureDTO2.TableScheme + "." + featureDTO2.TableName;
 
-            string sqlGetGeoms = "SELECT ST_INTERSECTS(a.the_geom,b.the_geom) FROM " + layer1 + " a, " + layer2 + " b " +
+            string sqlGetGeoms = "SELECT ST_INTERSECTS(a.the_geom,b.the_geom) FROM " + table1 + " a, " + table2 + " b " +
             "WHERE a.featurerowid = :area1 AND b.featurerowid = :area2 AND a.featureid = :feature1 AND b.featureid = :feature2";
             try
             {
@@ -822,8 +821,8 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
                 cmd = new NpgsqlCommand(sqlGetGeoms, c);
                 cmd.Parameters.Add(new NpgsqlParameter("area1", area1));
                 cmd.Parameters.Add(new NpgsqlParameter("area2", area2));
-                cmd.Parameters.Add(new NpgsqlParameter("feature1", author1.Id));
-                cmd.Parameters.Add(new NpgsqlParameter("feature2", author2.Id));
+                cmd.Parameters.Add(new NpgsqlParameter("feature1", featureDTO1.Id));
+                cmd.Parameters.Add(new NpgsqlParameter("feature2", featureDTO2.Id));
                 c.Open();
                 // If either row is missing, ExecuteScalar gives null and Convert.ToBoolean yields
                 // false. Any error is swallowed by the empty catch and also gives false.
@@ -845,18 +844,18 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
         {
             NpgsqlConnection c = null;
             NpgsqlCommand cmd = null;
-            FeatureBus ft = new FeatureBus(client);
-            FeatureDTO author1 = ft.Get(feature1);
-            FeatureDTO author2 = ft.Get(feature2);
-            string layer1 = author1.TableScheme + "." + author1.TableName;
-            string layer2 = author2.TableScheme + "." + author2.TableName;
+            FeatureBus featureBus = new FeatureBus(client);
+            FeatureDTO featureDTO1 = featureBus.Get(feature1);
+            FeatureDTO featureDTO2 = featureBus.Get(feature2);
+            string table1 = featureDTO1.TableScheme + "." + featureDTO1.TableName;
+            string table2 = featureDTO2.TableScheme + "." + featureDTO2.TableName;
 
             GetMethodResponse ret = new GetMethodResponse()
             {
                 items = new List<ShortCellData>()
             };
 
-            String sqlGetGeoms = "SELECT ST_AsText(ST_UNION(a.the_geom,b.the_geom)) as wkt FROM " + layer1 + " a," + layer2 + " b " +
+            String sqlGetGeoms = "SELECT ST_AsText(ST_UNION(a.the_geom,b.the_geom)) as wkt FROM " + table1 + " a," + table2 + " b " +
             "WHERE a.featurerowid = :area1 AND b.featurerowid = :area2 AND a.featureid = :feature1 AND b.featureid = :feature2";
 
             try
@@ -865,8 +864,8 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
                 cmd = new NpgsqlCommand(sqlGetGeoms, c);
                 cmd.Parameters.Add(new NpgsqlParameter("area1",area1));
                 cmd.Parameters.Add(new NpgsqlParameter("area2", area2));
-                cmd.Parameters.Add(new NpgsqlParameter("feature1", author1.Id));
-                cmd.Parameters.Add(new NpgsqlParameter("feature2", author2.Id));
+                cmd.Parameters.Add(new NpgsqlParameter("feature1", featureDTO1.Id));
+                cmd.Parameters.Add(new NpgsqlParameter("feature2", featureDTO2.Id));
                 c.Open();
                 NpgsqlDataReader dr = cmd.ExecuteReader();
                 while (dr.Read())
@@ -883,7 +882,7 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
                         {
                             scelldata.the_geom = GeometryFromWKT.Parse(Convert.ToString(dr.GetValue(e)));
                             // Always tagged POLYGON, whatever shape ST_Union returns.
-                            scelldata.the_geom.geomtype = "POLYGON";
+                            scelldata.the_geom.geomtype = ShortCellGeom.POLYGON;
                             break;
                         }
                     }
@@ -915,7 +914,7 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
                 ShortCellGeom buffer = GetBufferFromGeom(geoms[i], buffersize);
                 if (buffer != null)
                 {
-                    buffer.geomtype = "POLYGON";
+                    buffer.geomtype = ShortCellGeom.POLYGON;
                     buffers.Add(buffer);
                 }
             }
@@ -948,7 +947,7 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
             NpgsqlCommand cmd = null;
 
             String geomCent = "";
-            if (geom.geomtype == "POINT")
+            if (geom.geomtype == ShortCellGeom.POINT)
             {
                 geomCent = "ST_GeomFromText(:the_geom,4326)";
             }
@@ -980,10 +979,8 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
                     // non-null one wins.
                     if (dr[0] != DBNull.Value)
                     {
-                        ret = new ShortCellGeom();
-                        string geomStr = Convert.ToString(dr[0]);
-                        ret = GeometryFromWKT.Parse(geomStr);
-                        ret.geomtype = "POLYGON";
+                        ret = GeometryFromWKT.Parse(Convert.ToString(dr[0]));
+                        ret.geomtype = ShortCellGeom.POLYGON;
                     }
                 }
             }
@@ -1032,9 +1029,7 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
                 NpgsqlDataReader dr = cmd.ExecuteReader();
                 while (dr.Read())
                 {
-                    ShortCellGeom sgeom = new ShortCellGeom();
-                    sgeom.geomtype = "POLYGON";
-                    sgeom = GeometryFromWKT.Parse(Convert.ToString(dr.GetValue(0)));
+                    ShortCellGeom sgeom = GeometryFromWKT.Parse(Convert.ToString(dr.GetValue(0)));
                     ret.Add(sgeom);
                 }
             }
@@ -1092,7 +1087,7 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
                     ShortCellGeom sgeom = GeometryFromWKT.Parse(Convert.ToString(dr.GetValue(0)));
                     // Lines or points left where the areas only touch, and parts with zero area,
                     // are not stored.
-                    if (sgeom.geomtype == "POLYGON" && CalculateMeasure(sgeom) > 0)
+                    if (sgeom.geomtype == ShortCellGeom.POLYGON && CalculateMeasure(sgeom) > 0)
                     {
                         ret.Add(sgeom);
                     }
@@ -1125,14 +1120,14 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
             StringBuilder sb = new StringBuilder();
             switch (cellgeom.geomtype)
             {
-                case "POINT":
+                case ShortCellGeom.POINT:
                     sb.Append("POINT(");
                     sb.Append(cellgeom.coordinates[0][0]);
                     sb.Append(" ");
                     sb.Append(cellgeom.coordinates[0][1]);
                     sb.Append(")");
                     break;
-                case "POLYGON":
+                case ShortCellGeom.POLYGON:
                     sb.Append("POLYGON((");
                     for (int c = 0; c < ccount; c++)
                     {
@@ -1158,7 +1153,7 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Business
                         }
                     }
                     break;
-                case "POLYLINE":
+                case ShortCellGeom.POLYLINE:
                     sb.Append("LINESTRING(");
                     for (int c = 0; c < ccount; c ++)
                     {

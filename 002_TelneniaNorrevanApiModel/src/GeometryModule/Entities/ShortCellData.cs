@@ -52,7 +52,7 @@ namespace Telnenia.Norrevan.Api.Model.GeometryModule.Entities
                 List<string> tmpRing = new List<string>();
                 foreach(double coord in ring)
                 {
-                    tmpRing.Add(((double)coord).ToString(cultureInfo));
+                    tmpRing.Add(coord.ToString(cultureInfo));
                 }
                 this.coordinates.Add(tmpRing);
             }

@@ -52,8 +52,7 @@ namespace Telnenia.Norrevan.Api.Model.ScenarioModule.Business
             else
                 result = _repository.List<Scenario>().Where(x => x.Permissions.Any(y => y.User == user.Id)).OrderBy(x => x.Name);
 
-            IList<ScenarioSTO> map = Mapper.Map<IList<Scenario>, IList<ScenarioSTO>>(result.ToList());
-            return map;
+            return Mapper.Map<IList<Scenario>, IList<ScenarioSTO>>(result.ToList());
         }
 
         public ScenarioDTO Get(int id)
@@ -212,8 +211,7 @@ namespace Telnenia.Norrevan.Api.Model.ScenarioModule.Business
         {
             var permissionsQuery = _repository.List<Permission>()
                 .Where(y => y.Scenario == id);
-            IList<PermissionSTO> permissions = Mapper.Map<IList<Permission>, IList<PermissionSTO>>(permissionsQuery.ToList());
-            return permissions;
+            return Mapper.Map<IList<Permission>, IList<PermissionSTO>>(permissionsQuery.ToList());
         }
 
         /// <summary>

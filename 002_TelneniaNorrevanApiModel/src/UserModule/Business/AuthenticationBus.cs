@@ -32,7 +32,7 @@ namespace Telnenia.Norrevan.Api.Model.UserModule.Business
 				Validation.EndIfInvalid();
 			}
 
-			if ((user.Role == "public") != (app == "webmap" || app == "sharedlayer"))
+			if ((user.Role == "public") != (app == SessionApp.PUBLIC_WEBMAP || app == SessionApp.SHARED_LAYER))
 			{
 				Validation.Add("GC_USER_NOT_AUTHORIZED");
 				Validation.EndIfInvalid();
@@ -75,21 +75,19 @@ namespace Telnenia.Norrevan.Api.Model.UserModule.Business
 					}
 				}
 			}
-			var sessionId = CreateSession(user, app);
-
-			return sessionId;
+			return CreateSession(user, app);
 		}
 
 		private string CreateSession(User user, string app)
 		{
-			if (app == "webapp" || app == "desktop" || app == "mobile")
+			if (app == SessionApp.WEB || app == SessionApp.DESKTOP || app == SessionApp.MOBILE)
 			{
 				var now = DateTime.Now;
 				var sessions = _repository.List<Session>()
 					.Where(y => y.UserLogin == user.Login.ToLower() && y.Expires > now);
 				foreach (Session session in sessions)
 				{
-					if (session.App == "webapp" || session.App == "desktop" || session.App == "mobile")
+					if (session.App == SessionApp.WEB || session.App == SessionApp.DESKTOP || session.App == SessionApp.MOBILE)
 					{
 						session.Expires = now;
 						_repository.Merge(session);
