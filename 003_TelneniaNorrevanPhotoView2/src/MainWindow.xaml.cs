@@ -159,7 +159,7 @@ namespace Telnenia.Norrevan.PhotoView2
             IsPlaying(false);
         }
 
-        private void comboBoxVideos_SelectedValueChanged(object sender, EventArgs e)
+        private void comboVideo_SelectionChanged(object sender, EventArgs e)
         {
             var item = comboVideo.SelectedItem as VideoItem;
             if (item == null) return;
@@ -221,7 +221,7 @@ namespace Telnenia.Norrevan.PhotoView2
                         : actualTime > _endTime
                             ? (_coordinates.Count - 1)
                             : Math.Round((_coordinates.Count - 1) *
-                                         ((actualTime - StartTime) / (_endTime - 0))));
+                                         ((actualTime - StartTime) / (_endTime - StartTime))));
 
                 UpdateJSMarker(_coordinates[pos].Lat, _coordinates[pos].Lng);
             }
@@ -272,7 +272,7 @@ namespace Telnenia.Norrevan.PhotoView2
                                 {
                                     var lastTime = previosTime;
                                     previosTime = (trkpt.time - horaGpx).TotalSeconds;
-                                    var diferenca = (double) previosTime - (double) lastTime;
+                                    var diferenca = previosTime - lastTime;
                                     if (diferenca < 0.1) continue;
                                     if (diferenca > 1)
                                     {
@@ -387,9 +387,8 @@ namespace Telnenia.Norrevan.PhotoView2
             if (window == null) return;
             using (window)
             {
-                var serialized = JsonConvert.SerializeObject(tracks);
-                JSValue dynArray = serialized;
-                window.InvokeAsync("reloadTracks", dynArray);
+                JSValue json = JsonConvert.SerializeObject(tracks);
+                window.InvokeAsync("reloadTracks", json);
             }
         }
 
@@ -471,41 +470,41 @@ namespace Telnenia.Norrevan.PhotoView2
                 _password = loginWindow.txtPassword.Password;
                 _clientId = loginWindow.ClientId;
             }
-            var l = args.Arguments[0];
-            var lt = args.Arguments[1];
+            var latitude = args.Arguments[0];
+            var longitude = args.Arguments[1];
 
-            var gpsFile = "";
-            var gpsFileAnt = "";
-            var chkDescAnt = false;
+            var filePath1 = "";
+            var filePath2 = "";
+            var usingPath1 = false;
             var videoList = (List<VideoItem>) comboVideo.ItemsSource;
             if (comboVideo.SelectedIndex < 2)
             {
-                gpsFile = videoList[0].Path;
+                filePath1 = videoList[0].Path;
                 try
                 {
-                    gpsFileAnt = videoList[1].Path;
+                    filePath2 = videoList[1].Path;
                 }
                 catch (Exception)
                 {
                 }
-                chkDescAnt = comboVideo.SelectedIndex == 0;
+                usingPath1 = comboVideo.SelectedIndex == 0;
             }
             else
             {
-                gpsFile = videoList[2].Path;
+                filePath1 = videoList[2].Path;
                 try
                 {
-                    gpsFileAnt = videoList[3].Path;
+                    filePath2 = videoList[3].Path;
                 }
                 catch (Exception)
                 {
                 }
 
-                chkDescAnt = comboVideo.SelectedIndex == 2;
+                usingPath1 = comboVideo.SelectedIndex == 2;
             }
             DisableMainScope(true);
-            var uploadWindow = new UploadWindow(this, _login, _password, _clientId, lt.ToString(), l.ToString(),
-                gpsFile, gpsFileAnt, chkDescAnt, _lastVideoPosition);
+            var uploadWindow = new UploadWindow(this, _login, _password, _clientId, longitude.ToString(), latitude.ToString(),
+                filePath1, filePath2, usingPath1, _lastVideoPosition);
             uploadWindow.ShowDialog();
             DisableMainScope(false);
 

@@ -42,8 +42,8 @@ namespace Telnenia.Norrevan.PhotoView2.Windows
                 if (ckFaltaSinalizacao.IsChecked.Value)
                     tipoList.Add("falta de sinalização");
 
-            if (ckDesmoronameno.IsChecked != null)
-                if (ckDesmoronameno.IsChecked.Value)
+            if (ckDesmoronamento.IsChecked != null)
+                if (ckDesmoronamento.IsChecked.Value)
                     tipoList.Add("desmoronamento");
 
             if (ckPerdaCamadaAsfaltica.IsChecked != null)
@@ -58,8 +58,8 @@ namespace Telnenia.Norrevan.PhotoView2.Windows
                 if (ckPonteCaida.IsChecked.Value)
                     tipoList.Add("ponte caída");
 
-            if (ckViaInterrrompida.IsChecked != null)
-                if (ckViaInterrrompida.IsChecked.Value)
+            if (ckViaInterrompida.IsChecked != null)
+                if (ckViaInterrompida.IsChecked.Value)
                     tipoList.Add("via interrompida");
 
             if (ckOutro.IsChecked != null)

@@ -109,7 +109,7 @@ namespace Telnenia.Norrevan.PhotoView2.Windows
             ComboAmbulantes.SelectedIndex = 0;
         }
 
-        private void ComboRestaurantes_OnLoaded(object sender, RoutedEventArgs e)
+        private void ComboRestaurante_OnLoaded(object sender, RoutedEventArgs e)
         {
             List<string> lista = new List<string>()
             {
@@ -118,8 +118,6 @@ namespace Telnenia.Norrevan.PhotoView2.Windows
                 "Não",
             };
 
-            // Handler name is plural and the control name is singular. The XAML Loaded attribute
-            // must use the handler name.
             ComboRestaurante.ItemsSource = lista;
             ComboRestaurante.SelectedIndex = 0;
         }
