@@ -129,11 +129,9 @@ namespace Telnenia.Norrevan.Sync.Lib
             // indexing or conversion throws.
             List<string> responseData = await WebAPI.CreateGeometry(featureId, new List<ShortCellData> { cellData });
 
-            List<string> responseValues = responseData;
-
             return new List<int>() {
-                Convert.ToInt32(responseValues[0]),
-                Convert.ToInt32(responseValues[1])
+                Convert.ToInt32(responseData[0]),
+                Convert.ToInt32(responseData[1])
                 };
         }
 

@@ -451,7 +451,7 @@ namespace Telnenia.Norrevan.Sync.Lib
 		}
 		#endregion
 
-		#region FILES
+		#region FILE FOLDERS
 
 		public static async Task<List<List<long>>> GetFileFolderChanges(int feature, long epochstamp, bool deleted)
 		{
@@ -699,9 +699,9 @@ namespace Telnenia.Norrevan.Sync.Lib
 
 			var multiContent = new MultipartFormDataContent();
 
-			var newportaitImage = new ByteArrayContent(imageContent);
-			newportaitImage.Headers.ContentType = MediaTypeHeaderValue.Parse("image/jpeg");
-			multiContent.Add(newportaitImage, "image", filename + ".jpg");
+			var imagePart = new ByteArrayContent(imageContent);
+			imagePart.Headers.ContentType = MediaTypeHeaderValue.Parse("image/jpeg");
+			multiContent.Add(imagePart, "image", filename + ".jpg");
 
 			var response = await client.PostAsync(url, multiContent);
 			if (!response.IsSuccessStatusCode)
@@ -713,8 +713,7 @@ namespace Telnenia.Norrevan.Sync.Lib
 			{
 				throw new WebAPIException(GetGCErrorMessage(answer.Content.ToString()), new RequestData(url, RequestDataType.POST, null));
 			}
-			var ret = "OK";
-			return ret;
+			return "OK";
 		}
 
 		public static async Task<string> GetWMSInfo(int layerId, List<ShortCellData> data)
